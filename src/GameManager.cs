@@ -443,7 +443,8 @@ public class GameManager : MonoBehaviour
     {
         StartMenu,
         InGame,
-        Ending
+        Ending,
+        Loading
     }
     /// <summary>
     /// Iron has no branch of its own in FinishGame, so finishing on it only checks the first-try

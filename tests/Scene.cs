@@ -1,0 +1,44 @@
+// Test helper: every test starts from an empty scene, a fresh temporary working folder (with the Midi
+// folder the loader scans) and a fresh save folder, then builds the start's level.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Scene : IDisposable
+{
+    protected readonly string folder;
+    protected Level L;
+    protected GameManager gm => L.gm;
+    protected Player_Manager pm => L.pm;
+
+    protected Scene()
+    {
+        Engine.Reset();
+        Debug.echo = false;
+        Debug.logs.Clear();
+        folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(folder, "Midi"));
+        Directory.SetCurrentDirectory(folder);
+        Application.persistentDataPath = Path.Combine(folder, "save");
+    }
+
+    /// <summary>Builds the level and runs its first frame (Awake, Start, the first respawn).</summary>
+    protected Level Boot(int frames = 1)
+    {
+        L = Level.Build();
+        Engine.RunFrames(frames);
+        return L;
+    }
+
+    protected static void Press(KeyCode k, int frames = 1) { Input.SetKey(k, true); Engine.RunFrames(frames); Input.SetKey(k, false); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Directory.SetCurrentDirectory(Path.GetTempPath());
+        try { Directory.Delete(folder, true); } catch (IOException) { }
+    }
+}

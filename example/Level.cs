@@ -72,7 +72,12 @@ public class Level
     /// <summary>Sets a private serialized field, as the inspector would.</summary>
     public static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    static AudioSource[] Sources(GameObject g, int n) { var a = new AudioSource[n]; for (int i = 0; i < n; i++) { a[i] = g.AddComponent<AudioSource>(); a[i].playOnAwake = false; } return a; }
+    static AudioSource[] Sources(GameObject g, int n)
+    {
+        var a = new AudioSource[n];
+        for (int i = 0; i < n; i++) { a[i] = Make(g.name + " " + i, g.transform).AddComponent<AudioSource>(); a[i].playOnAwake = false; }
+        return a;
+    }
     static CinemachineVirtualCamera Vcam(string name, int priority = 0) { var c = Make(name).AddComponent<CinemachineVirtualCamera>(); c.Priority = priority; return c; }
     static ObjectPool Pool(string name, int n, Func<int, GameObject> make)
     {

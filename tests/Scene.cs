@@ -1,7 +1,9 @@
 // Test helper: every test starts from an empty scene, a fresh temporary working folder (with the Midi
 // folder the loader scans) and a fresh save folder, then builds the start's level.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +34,13 @@ public abstract class Scene : IDisposable
         Engine.RunFrames(frames);
         return L;
     }
+
+    /// <summary>Every play of the named clip on any source of the scene, in no particular order.</summary>
+    protected static List<(AudioClip clip, float volume, float pitch, Vector3 position, bool oneShot)> Played(string clip) =>
+        Engine.Objects.SelectMany(g => g.GetComponents<AudioSource>()).SelectMany(s => s.played).Where(p => p.clip != null && p.clip.name == clip).ToList();
+
+    protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>
+        Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");
 
     protected static void Press(KeyCode k, int frames = 1) { Input.SetKey(k, true); Engine.RunFrames(frames); Input.SetKey(k, false); }
 

@@ -207,9 +207,20 @@ public class Level
         anim.animator = L.playerAnimator;
         anim.controller = L.controller;
         anim.jumpExtension = jump;
+        var voice = L.player.AddComponent<AudioSource>();
+        voice.playOnAwake = false;
+        var jumpSound = L.player.AddComponent<JumpSound>();
+        jumpSound.src = voice;
+        jumpSound.sound = Clip("Jump Voice");
         var footsteps = L.player.AddComponent<PlayerFootsteps>();
-        footsteps.source = L.player.AddComponent<AudioSource>();
-        footsteps.source.playOnAwake = false;
+        footsteps.source = voice;
+        footsteps.jumpScript = jump;
+        footsteps.stepClips0 = new[] { Clip("Step Stone") };
+        footsteps.stepClips1 = new[] { Clip("Step Grass") };
+        footsteps.stepClips2 = new[] { Clip("Step Wood") };
+        footsteps.pSys = Make("Dust", L.player.transform).AddComponent<ParticleSystem>();
+        footsteps.footL = Make("Foot L", L.player.transform).transform;
+        footsteps.footR = Make("Foot R", L.player.transform).transform;
         L.player.AddComponent<RushController>();
 
         L.cameraController.player = L.player.transform;

@@ -1,0 +1,171 @@
+using System.Linq;
+using InControl;
+using TheFirstPerson;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : Scene
+{
+    [Fact]
+    public void J02_Controls()
+    {
+        Boot();
+        var a = gm.characterActions;
+        Input.SetKey(KeyCode.W, true);
+        Engine.RunFrames(1);
+        Assert.Equal(1f, a.MoveY.Value);
+        Assert.True(a.YUp.WasPressed);
+        Engine.RunFrames(1);
+        Assert.False(a.YUp.WasPressed);                 // one frame only
+        Assert.True(a.YUp.IsPressed);
+        Input.SetKey(KeyCode.W, false);
+        Engine.RunFrames(1);
+        Assert.True(a.YUp.WasReleased);
+        Engine.RunFrames(1);
+        Assert.False(a.YUp.WasReleased);
+
+        void Check(KeyCode k, System.Func<bool> pressed) { Input.SetKey(k, true); Engine.RunFrames(1); Assert.True(pressed(), k.ToString()); Input.SetKey(k, false); Engine.RunFrames(1); }
+        Check(KeyCode.DownArrow, () => a.MoveY.Value == -1f);
+        Check(KeyCode.A, () => a.MoveX.Value == -1f);
+        Check(KeyCode.D, () => a.MoveX.Value == 1f);
+        Check(KeyCode.Space, () => a.Jump.WasPressed && a.Submit.WasPressed);
+        Check(KeyCode.Escape, () => a.Cancel.IsPressed && a.Pause.IsPressed);
+        Check(KeyCode.Backspace, () => a.Cancel.IsPressed && a.ResetTry.IsPressed);
+        Check(KeyCode.Tab, () => a.Emote.IsPressed);
+        Check(KeyCode.LeftShift, () => a.AimCamera.IsPressed);
+        Check(KeyCode.Mouse1, () => a.FirstPersonToggle.IsPressed);
+        Check(KeyCode.Mouse0, () => a.StopCam.IsPressed);
+        Check(KeyCode.LeftAlt, () => a.UIToggle.IsPressed);
+        Check(KeyCode.Plus, () => a.SongNext.IsPressed);
+        Check(KeyCode.Minus, () => a.SongPrev.IsPressed);
+
+        InputManager.ActiveDevice.SetControl(InputControlType.DPadUp, 1f);
+        InputManager.ActiveDevice.SetControl(InputControlType.LeftStickLeft, 0.6f);
+        Input.SetAxis("Mouse X", 0.4f);
+        Input.SetAxis("Mouse Y", -0.3f);
+        Engine.RunFrames(1);
+        Assert.Equal(1f, a.MoveY.Value);
+        Assert.Equal(-0.6f, a.MoveX.Value, 4);
+        Assert.Equal(0.4f, a.MouseX.Value, 4);
+        Assert.Equal(-0.3f, a.MouseY.Value, 4);
+
+        var input = L.controller.customInputSystem;
+        Assert.Equal((-0.6f, 1f, 0.4f, -0.3f), (input.XAxis(), input.YAxis(), input.XMouse(), input.YMouse()), new Tol());
+        Assert.False(input.JumpPressed() || input.JumpHeld() || input.CrouchPressed() || input.CrouchHeld() || input.RunPressed() || input.RunHeld() || input.UnlockMouseButton());
+
+        var menu = new GameObject("Menu Input");
+        var module = menu.AddComponent<InControlInputModule>();
+        menu.AddComponent<InControlMenuInput>().inputModule = module;
+        new GameObject("No Module").AddComponent<InControlMenuInput>();
+        Engine.RunFrames(1);
+        Assert.Same(a.Submit, module.SubmitAction);
+        Assert.Same(a.Cancel, module.CancelAction);
+        Assert.Same(a.MoveMenu, module.MoveAction);
+        Assert.Single(Debug.logs, l => l.message == "It didn't do the thing");
+    }
+
+    class Tol : System.Collections.Generic.IEqualityComparer<(float, float, float, float)>
+    {
+        public bool Equals((float, float, float, float) x, (float, float, float, float) y) =>
+            Mathf.Abs(x.Item1 - y.Item1) + Mathf.Abs(x.Item2 - y.Item2) + Mathf.Abs(x.Item3 - y.Item3) + Mathf.Abs(x.Item4 - y.Item4) < 1e-4f;
+        public int GetHashCode((float, float, float, float) o) => 0;
+    }
+
+    [Fact]
+    public void J03_WalkAndJump()
+    {
+        Boot(5);
+        Assert.True(pm._isGrounded);
+        Press(KeyCode.W, 30);
+        Vector3 p = L.player.transform.position;
+        Assert.True(p.z > 2f && Mathf.Abs(p.x) < 0.01f, p.ToString());   // forward: the camera looks along +z
+        Assert.True(pm._isMoving);
+        Assert.Equal(1f, pm.playerSpeedNormalized);                         // 6.5 and up saturate
+        Assert.True(L.playerAnimator.GetBool("Walking"));
+        Assert.Equal(1f, L.playerAnimator.GetFloat("MoveInput"));
+
+        L.camera.transform.rotation = Quaternion.Euler(0, 90, 0);          // relative to the camera's yaw
+        Press(KeyCode.W, 20);
+        Assert.True(L.player.transform.position.x > p.x + 1f);
+        Assert.Equal(1f, L.playerAnimator.GetFloat("RawInput"));
+        Engine.RunFrames(40);
+        Assert.False(pm._isMoving);
+        Assert.Equal(0f, pm.playerSpeedNormalized);
+
+        float y0 = L.player.transform.position.y;
+        Press(KeyCode.Space, 1);
+        Engine.RunFrames(20);
+        Assert.False(pm._isGrounded);
+        Assert.True(L.player.transform.position.y > y0 + 1f);
+        Assert.Single(Played("Jump"));                                      // TFP_AutoJump, at the player
+        Assert.Single(Played("Jump Voice"));                                // JumpSound on take-off
+        Assert.False(L.playerAnimator.GetBool("Grounded"));
+        Press(KeyCode.Space, 1);                                            // no jump in the air
+        Engine.RunFrames(80);
+        Assert.True(pm._isGrounded);
+        Assert.Single(Played("Jump"));
+        Assert.Single(Played("Land"));                                      // landing plays once
+        Assert.True(L.playerAnimator.GetBool("Grounded"));
+
+        // the probe below picks the footstep surface; 0 without one
+        L.ground.AddComponent<FootstepSurface>().surfaceIndex = 2;
+        Engine.RunFrames(1);
+        Assert.Equal(2, pm.currentSurfaceIndex);
+        Object.DestroyImmediate(L.ground.GetComponent<FootstepSurface>());
+        Engine.RunFrames(1);
+        Assert.Equal(0, pm.currentSurfaceIndex);
+
+        // movement and input switches
+        pm.PlayerDisableInput();
+        Press(KeyCode.W, 20);
+        Assert.False(pm._isMoving);
+        Assert.Equal(0f, L.playerAnimator.GetFloat("MoveInput"));
+        pm.PlayerEnableInput();
+        pm.PlayerMovementDisable();
+        Vector3 before = L.player.transform.position;
+        Press(KeyCode.W, 20);
+        Near(before, L.player.transform.position);
+        Assert.False(L.controller.enabled);
+        pm.PlayerMovementEnable();
+        Press(KeyCode.W, 20);
+        Assert.True(Vector3.Distance(before, L.player.transform.position) > 1f);
+    }
+
+    [Fact]
+    public void Momentum_keeps_the_last_displacement_and_applies_it_once()
+    {
+        Boot(5);
+        var m = L.player.GetComponent<TFP_Momentum>();
+        Press(KeyCode.W, 30);
+        Vector3 step = m.momentumVector;
+        Assert.True(step.z > 0.1f && step.z < 0.2f, step.ToString());       // per-frame displacement
+        m.momentumVector = new Vector3(0.05f, 0, 0);
+        var data = new TFPData();
+        m.applyMomentum = true;
+        m.ExPreMove(ref data, new TFPInfo());
+        Near(new Vector3(0.5f, 0, 0), data.currentMove);
+        m.ExPreMove(ref data, new TFPInfo());
+        Near(new Vector3(0.5f, 0, 0), data.currentMove);                    // once only
+        Assert.False(m.applyMomentum);
+    }
+
+    [Fact]
+    public void SlopeSpeed_slows_uphill_moves_only()
+    {
+        Boot();
+        var slope = L.player.GetComponent<TFP_SlopeSpeed>();
+        Vector3 normal = Quaternion.Euler(-35, 0, 0) * Vector3.up;          // rises toward +z
+        TFPData Run(Vector3 facing, float angle, bool grounded = true)
+        {
+            L.player.transform.rotation = Quaternion.LookRotation(facing);
+            var d = new TFPData { grounded = grounded, currentMove = new Vector3(0, 0, 6), hitNormal = normal, groundAngle = angle };
+            slope.ExPreMove(ref d, new TFPInfo());
+            return d;
+        }
+        Near(new Vector3(0, 0, 3), Run(Vector3.forward, 35).currentMove);   // 35 of 70 through a linear curve halves it
+        Near(new Vector3(0, 0, 6), Run(new Vector3(0.3f, 0, -1), 35).currentMove);   // downhill: unchanged
+        Near(new Vector3(0, 0, 6), Run(Vector3.forward, 35, false).currentMove);
+        normal = Vector3.up;
+        Near(new Vector3(0, 0, 6), Run(Vector3.forward, 0).currentMove);    // flat: unchanged
+    }
+}

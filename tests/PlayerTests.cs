@@ -169,3 +169,50 @@ public class PlayerTests : Scene
         Near(new Vector3(0, 0, 6), Run(Vector3.forward, 0).currentMove);    // flat: unchanged
     }
 }
+
+public class WindTests : Scene
+{
+    [Fact]
+    public void J13_WindVentsAndAirLift()
+    {
+        Boot(5);
+        var vent = Level.Box("Vent", new Vector3(0, 2, 0), new Vector3(3, 4, 3), true);
+        var rend = vent.AddComponent<MeshRenderer>();
+        var wind = vent.AddComponent<WindVent>();
+        wind.windForce = 5f;
+        wind.windAnimSpeed = 2f;
+        Engine.RunFrames(2);
+        var block = new MaterialPropertyBlock();
+        rend.GetPropertyBlock(block);
+        Assert.Equal(-2f, block.GetVector("_UVAnimationParameters").y);
+        Near(Vector3.up * 5f, L.glide.targetExternalForce);
+        Near(Vector3.up * 5f, L.airLift.targetExternalForce);
+        Assert.Equal(1, L.glide.externalActors);
+        Assert.False(L.airLift.startExternalForceDecay);
+        Assert.Equal(-5f, L.controller.gravity);                // lift: gravity is -target.y
+        Press(KeyCode.Space);
+        float top = 0;
+        for (int i = 0; i < 60; i++) { Engine.RunFrames(1); top = Mathf.Max(top, L.player.transform.position.y); }
+        Assert.True(top > 3f, "top " + top);                   // gravity -5: a jump rises past a normal jump's 2
+        Assert.True(L.airLift.currentExternalForce.y > 0 && L.airLift.currentExternalForce.y < 5f);  // eases toward the target
+
+        L.player.transform.position = new Vector3(10, 0, 10);  // leave the vent
+        Engine.RunFrames(2);
+        Assert.Equal(Vector3.zero, L.airLift.targetExternalForce);
+        Assert.Equal(0, L.glide.externalActors);
+        Assert.True(L.airLift.startExternalForceDecay);
+        Assert.Equal(16f, L.controller.gravity);
+
+        wind.directionOverride = true;
+        wind.dirOverride = new Vector3(1, 0, 0);
+        L.player.transform.position = new Vector3(0, 0.5f, 0);
+        Engine.RunFrames(2);
+        Near(new Vector3(5, 0, 0), L.airLift.targetExternalForce);
+        Assert.Equal(16f, L.controller.gravity);                // a flat push leaves gravity alone
+        Engine.RunFrames(10);
+        Assert.True(L.controller.Data.externalForce.x > 0);     // x/z pass on as the data's external force
+        L.airLift.ResetForce();
+        Assert.Equal(Vector3.zero, L.airLift.currentExternalForce);
+        Assert.True(L.airLift.startExternalForceDecay);
+    }
+}

@@ -66,6 +66,7 @@ public class Level
         var b = g.AddComponent<BoxCollider>();
         b.size = size;
         b.isTrigger = trigger;
+        if (trigger) g.layer = 2;           // "Ignore Raycast": probes and casts pass through trigger volumes
         return g;
     }
     public static AudioClip Clip(string name, float length = 0.5f) => AudioClip.Create(name, (int)(length * 44100), 1, 44100, false);
@@ -167,7 +168,7 @@ public class Level
         var rayOrigin = Make("Ray Origin", L.player.transform); rayOrigin.transform.localPosition = new Vector3(0, 0.5f, 0);
         var jump = L.player.AddComponent<TFP_AutoJump>();
         jump.rayOrigin = rayOrigin.transform;
-        jump.mask = ~0;
+        jump.mask = Physics.DefaultRaycastLayers;
         jump.sound = Clip("Jump");
         jump.landSound = Clip("Land");
         L.player.AddComponent<TFP_Momentum>();
@@ -177,7 +178,7 @@ public class Level
         L.player.AddComponent<TFP_MovingPlatform>().momentumScript = L.player.GetComponent<TFP_Momentum>();
         L.ledgeClimb = L.player.AddComponent<TFP_LedgeClimb>();
         L.ledgeClimb.playerAnim = L.playerAnimator;
-        L.ledgeClimb.mask = ~0;
+        L.ledgeClimb.mask = Physics.DefaultRaycastLayers;
         L.ledgeClimb.minHopHeight = Make("Min Hop", L.player.transform).transform; L.ledgeClimb.minHopHeight.localPosition = new Vector3(0, 0.3f, 0);
         L.ledgeClimb.maxHopHeight = Make("Max Hop", L.player.transform).transform; L.ledgeClimb.maxHopHeight.localPosition = new Vector3(0, 1.0f, 0);
         L.ledgeClimb.climbHeight = Make("Climb Height", L.player.transform).transform; L.ledgeClimb.climbHeight.localPosition = new Vector3(0, 2.5f, 0);
@@ -186,6 +187,8 @@ public class Level
         L.ledgeClimb.climbPos = Make("Climb Pos", L.player.transform).transform; L.ledgeClimb.climbPos.localPosition = new Vector3(0, 2.5f, 0.8f);
         L.ledgeClimb.camClimb = Make("Climb Cam", L.player.transform);
         L.ledgeClimb.hopStrength = 1.2f;
+        L.ledgeClimb.autoClimb = true;
+        L.ledgeClimb.rayDistance = 0.8f;
         L.glide = L.player.AddComponent<TFP_Glide>();
         L.glide.gliderDirection = Make("Glider Direction", L.player.transform).transform;
         L.glide.charModelPivot = Make("Model Pivot", L.player.transform).transform;

@@ -216,3 +216,90 @@ public class WindTests : Scene
         Assert.True(L.airLift.startExternalForceDecay);
     }
 }
+
+public class ClimbTests : Scene
+{
+    bool hopped;
+    float WalkInto(float frames)
+    {
+        float top = 0;
+        hopped = false;
+        Input.SetKey(KeyCode.W, true);
+        for (int i = 0; i < frames; i++)
+        {
+            Engine.RunFrames(1);
+            top = Mathf.Max(top, L.player.transform.position.y);
+            hopped |= L.controller.maxJumpHeight == L.ledgeClimb.hopStrength;
+        }
+        Input.SetKey(KeyCode.W, false);
+        return top;
+    }
+
+    [Fact]
+    public void J15_LedgeClimbAndHop()
+    {
+        Boot(5);
+        var climb = L.ledgeClimb;
+
+        // a wall under maxHopHeight: hop over it with hopStrength
+        var low = Level.Box("Low Wall", new Vector3(0, 0.3f, 3), new Vector3(4, 0.6f, 1));
+        float top = WalkInto(60);
+        Assert.True(hopped);
+        Assert.True(top > 0.6f, "top " + top);
+        Assert.True(L.player.transform.position.z > 3f);              // over the wall
+        Assert.False(climb.climbing);
+        Object.DestroyImmediate(low);
+
+        // a ledge in reach: climb
+        pm.Respawn();
+        Engine.RunFrames(2);
+        var ledge = Level.Box("Ledge", new Vector3(0, 0.6f, 3), new Vector3(4, 1.2f, 1));
+        WalkInto(40);
+        Assert.True(climb.climbing);
+        Assert.True(L.playerAnimator.IsTriggerSet("Climb"));
+        Assert.Equal(0f, L.playerAnimator.GetFloat("ClimbState"));
+        Assert.Equal(1.2f - 1.5f, climb.lastDownHitPoint.y, 3);
+        Assert.True(climb.stayGrounded);
+        L.playerAnimator.SetState("Climbing");                        // the host plays the climb animation
+        Engine.RunFrames(2);
+        Assert.Equal(-0.3f, L.player.transform.position.y, 3);        // dropped to the ledge height
+        L.rig.transform.position = new Vector3(0, 1.2f, 3f);          // where the animation leaves the rig
+        L.playerAnimator.SetState("Grounded");
+        Engine.RunFrames(2);
+        Assert.False(climb.climbing);
+        Near(new Vector3(0, 1.2f, 3f), L.player.transform.position, 0.05f);
+        Near(Vector3.zero, L.rig.transform.localPosition);
+        Engine.RunFrames(20);
+        Assert.False(climb.stayGrounded);                             // held for groundTime only
+        Object.DestroyImmediate(ledge);
+
+        // a higher ledge: jump to it, then climb as hanging
+        pm.Respawn();
+        Engine.RunFrames(2);
+        Level.Box("High Ledge", new Vector3(0, 1.0f, 3), new Vector3(4, 2.0f, 1));
+        WalkInto(30);
+        Assert.True(climb.climbing || climb.jumpingToLedge);
+        Engine.RunFrames(20);
+        Assert.True(climb.climbing);
+        Assert.Equal(1f, L.playerAnimator.GetFloat("ClimbState"));
+        Assert.Equal(2f - 2f, climb.lastDownHitPoint.y, 3);
+    }
+
+    [Fact]
+    public void Walls_too_high_or_not_vertical_are_not_climbed()
+    {
+        Boot(5);
+        var wall = Level.Box("Tall Wall", new Vector3(0, 2f, 3), new Vector3(4, 4f, 1));
+        WalkInto(40);
+        Assert.False(L.ledgeClimb.climbing || L.ledgeClimb.jumpingToLedge);
+        Assert.True(L.player.transform.position.z < 2.6f);
+        Object.DestroyImmediate(wall);
+        pm.Respawn();
+        Engine.RunFrames(2);
+        var slope = Level.Box("Slanted", new Vector3(0, 0.6f, 3), new Vector3(4, 1.2f, 1));
+        slope.transform.rotation = Quaternion.Euler(-10, 0, 0);
+        WalkInto(40);
+        Assert.False(L.ledgeClimb.climbing || L.ledgeClimb.jumpingToLedge);
+        Assert.Contains(Debug.logs, l => l.message == "Climb: Wall not vertical");
+    }
+}

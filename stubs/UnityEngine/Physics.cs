@@ -167,7 +167,7 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public Vector3 center = Vector3.zero;
-        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance;
+        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance = 0.001f;
         public bool detectCollisions = true, enableOverlapRecovery = true;
         public CollisionFlags collisionFlags { get; private set; }
         public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
@@ -192,7 +192,7 @@ namespace UnityEngine
             Vector3 start = transform.position;
             CollisionFlags flags = CollisionFlags.None;
             var hits = new List<ControllerColliderHit>();
-            if (!enabled || !gameObject.activeInHierarchy) return flags;
+            if (!enabled || !gameObject.activeInHierarchy || motion.magnitude < minMoveDistance) return flags;
             var solids = Physics.Live().Where(c => !c.isTrigger && c != this && !c.transform.IsChildOf(transform)).ToList();
             Proxy(out _, out _, out float r);
             int steps = Mathf.Max(1, Mathf.CeilToInt(motion.magnitude / Mathf.Max(0.05f, r * 0.5f)));
@@ -214,7 +214,7 @@ namespace UnityEngine
                         }
                         transform.position += push;
                         moved = true;
-                        flags |= n.y > 0.5f ? CollisionFlags.Below : n.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
+                        flags |= n.y > 0.5f && motion.y <= 0 ? CollisionFlags.Below : n.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
                         if (!hits.Any(h => h.collider == col))
                             hits.Add(new ControllerColliderHit { controller = this, collider = col, point = point, normal = n, moveDirection = motion.normalized, moveLength = motion.magnitude });
                     }

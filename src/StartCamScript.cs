@@ -55,6 +55,7 @@ public class StartCamScript : MonoBehaviour
         gm.playerManager.PlayerDisableInput();
         gm.playerManager.PlayerMovementDisable();
         gm.playerManager.Emote();
+        activated = true;
     }
 
     private void OnEnable()

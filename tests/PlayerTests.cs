@@ -303,3 +303,77 @@ public class ClimbTests : Scene
         Assert.Contains(Debug.logs, l => l.message == "Climb: Wall not vertical");
     }
 }
+
+public class CameraModeTests : Scene
+{
+    [Fact]
+    public void J17_FirstPersonStillCameraEmotePause()
+    {
+        Boot(5);
+        var look = L.fpCam.gameObject.AddComponent<FirstPersonCameraController>();
+        look.firstPersonLookPos = L.player.transform;
+        look.angleClamp = 30f;
+
+        Press(KeyCode.Mouse1);                                   // first person on
+        Assert.True(pm._isBusy);
+        Assert.Equal((20, 19), (L.fpPreCam.Priority, L.fpCam.Priority));
+        Assert.False(L.controller.enabled);
+        Assert.Single(Played("FP In"));
+        Engine.RunSeconds(0.42f);
+        Assert.True(L.fpCam.gameObject.activeSelf);
+        Assert.False(L.fpPreCam.gameObject.activeSelf);
+        Assert.Equal(0, L.fpPreCam.Priority);
+        Assert.False(L.rig.activeSelf);
+        Assert.True(pm._isFirstPerson && !pm._isBusy);
+
+        Input.SetAxis("Mouse Y", 50f);                            // looks, with the pitch clamped
+        Input.SetAxis("Mouse X", 10f);
+        Engine.RunFrames(1);
+        Input.SetAxis("Mouse Y", 0f); Input.SetAxis("Mouse X", 0f);
+        Assert.Equal(330f, L.fpCam.transform.eulerAngles.x, 2);
+        Assert.Equal(10f, L.fpCam.transform.eulerAngles.y, 2);
+
+        Press(KeyCode.Mouse1);                                   // off again
+        Assert.False(pm._isFirstPerson);
+        Assert.False(L.fpCam.gameObject.activeSelf);
+        Assert.True(L.rig.activeSelf && L.controller.enabled);
+        Assert.Equal(10f, L.player.transform.localEulerAngles.y, 2);   // the body takes the camera's yaw
+        Assert.Single(Played("FP Out"));
+        Assert.True(DG.Tweening.DOTween.IsTweening(L.cameraController.transform));   // quiet recentre
+
+        Input.SetKey(KeyCode.Mouse0, true);                      // still camera
+        Engine.RunFrames(2);
+        Assert.Equal(50, L.stopCam.Priority);
+        Assert.Single(Played("Stop In"));
+        Input.SetKey(KeyCode.Mouse0, false);
+        Engine.RunFrames(1);
+        Assert.Equal(0, L.stopCam.Priority);
+        Assert.Single(Played("Stop Out"));
+
+        Press(KeyCode.Tab);                                      // emote
+        Assert.Equal("Sit", L.playerAnimator.currentState);
+        Assert.True(L.emoteCam.activeSelf);
+
+        var events = new GameObject("Anim Events").AddComponent<AnimationEvents>();
+        events.sound1 = Level.Clip("Sit Down");
+        Engine.RunFrames(1);
+        events.DisablePlayerMovement();
+        Assert.True(pm._isBusy);
+        Assert.False(L.controller.enabled);
+        Press(KeyCode.Mouse1);                                   // busy: no first person
+        Assert.False(pm._isFirstPerson);
+        events.PlaySound1(1.5f);
+        Assert.Equal(1.5f, Played("Sit Down").Single().pitch);
+        events.EnablePlayerMovement();
+        Assert.False(pm._isBusy || L.emoteCam.activeSelf);
+        Assert.True(L.controller.enabled);
+
+        Press(KeyCode.Escape);                                   // pause menu
+        Assert.True(pm._isPaused);
+        Assert.Equal("Menu_Open", L.menuFsm.events.Last());
+        L.menu.Unpause();
+        gm.canPause = false;
+        Press(KeyCode.Escape);
+        Assert.False(pm._isPaused);
+    }
+}

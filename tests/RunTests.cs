@@ -67,3 +67,67 @@ public class RunTests : Scene
         Assert.True(gm.canInput && gm.canPause && L.controller.movementEnabled && L.controller.enabled);
     }
 }
+
+public class RestartTests : Scene
+{
+    [Fact]
+    public void J10_RestartResetAndQuit()
+    {
+        Boot(5);
+        Input.SetKey(KeyCode.Backspace, true);
+        Engine.RunFrames(2);
+        Assert.True(L.resetObject.activeSelf);                  // held: the reset prompt shows
+        Input.SetKey(KeyCode.Backspace, false);
+        Engine.RunFrames(1);
+        Assert.False(L.resetObject.activeSelf);
+
+        L.ui.RestartTry();                                        // StartMenu: only the kill
+        Assert.True(pm._isDead);
+        Assert.Equal(1, gm.tries);
+        Engine.RunSeconds(1.1f);
+        Press(KeyCode.Space);
+        Assert.False(pm._isDead);
+
+        gm.StartGame();
+        Engine.RunFrames(60);
+        pm.SetNewCheckpoint(L.checkpointScript);
+        gm.LoadArea(2);
+        L.ui.RestartTry();                                        // in a run: back to the start
+        Assert.True(pm._isDead);
+        Assert.Equal(0, gm.tries);
+        Assert.Equal(0f, gm.currentTime);
+        Assert.Equal(0, pm.checkpointIndex);
+        Assert.Equal(0, gm.currentArea);
+        Engine.RunSeconds(1.1f);
+        Press(KeyCode.Space);
+        Near(L.gameSpawn.transform.position, L.player.transform.position, 0.05f);
+        Assert.Equal(1, gm.tries);
+
+        gm.gameState = GameManager.GameState.Ending;
+        L.ui.RestartTry();                                        // not in Ending
+        Assert.False(pm._isDead);
+
+        gm.gameState = GameManager.GameState.InGame;
+        L.builtInPlayer.MPTK_Play(1);
+        L.ui.QuitGame();                                          // elsewhere: back to the intro area
+        Assert.Equal("Fade_In", L.fadeFsm.events.Last());
+        Engine.RunSeconds(1.9f);
+        Assert.Equal(GameManager.GameState.InGame, gm.gameState);
+        Engine.RunSeconds(0.2f);
+        Assert.Equal(GameManager.GameState.StartMenu, gm.gameState);
+        Assert.Equal("Fade_Out", L.fadeFsm.events.Last());
+        Assert.False(L.builtInPlayer.MPTK_IsPlaying);
+        Assert.Same(L.introSpawn.transform, pm.startSpawn);
+        Assert.Equal(1, gm.tries);                                // 0, then the respawn's try
+        Assert.True(L.areas[3].activeSelf && !L.areas[0].activeSelf);
+        Assert.True(gm.canInput && gm.canPause);
+        Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, ES3.defaultFile)));
+        Assert.Equal(0, Application.quitCalls);
+
+        gm.gameState = GameManager.GameState.Loading;
+        L.ui.QuitGame();                                          // Loading: fade, stop input, quit
+        Assert.False(gm.canInput || gm.canPause || L.controller.enabled);
+        Engine.RunSeconds(2.05f);
+        Assert.Equal(1, Application.quitCalls);
+    }
+}

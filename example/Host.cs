@@ -87,7 +87,7 @@ public class Host
         var p = level.player.transform.position;
         return new Dictionary<string, string>
         {
-            ["position"] = string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", p.x, p.y, p.z),
+            ["position"] = string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", Round(p.x), Round(p.y), Round(p.z)),
             ["grounded"] = pm._isGrounded.ToString(),
             ["state"] = gm.gameState.ToString(),
             ["tries"] = gm.tries.ToString(),
@@ -97,6 +97,8 @@ public class Host
             ["paused"] = pm._isPaused.ToString(),
         };
     }
+
+    static float Round(float v) => Mathf.Abs(v) < 0.005f ? 0f : v;
 
     static string Changes(Dictionary<string, string> a, Dictionary<string, string> b)
     {

@@ -252,9 +252,11 @@ public class Level
         var ragdoll = L.ragdollPrefab.AddComponent<RagdollScript>();
         ragdoll.rootRB = rb;
         ragdoll.target = Make("Ragdoll Target", L.ragdollPrefab.transform).transform;
-        Make("Ragdoll Body", L.ragdollPrefab.transform).AddComponent<SkinnedMeshRenderer>();
+        var body = Make("Ragdoll Body", L.ragdollPrefab.transform);
+        body.AddComponent<SkinnedMeshRenderer>();
         var flames = L.ragdollPrefab.AddComponent<FX_FlameScript>();
-        flames.pSystem = Make("Flames", L.ragdollPrefab.transform).AddComponent<ParticleSystem>();
+        flames.rootObject = body;
+        flames.pSystem = Make("Flames", Make("Flame FX", L.ragdollPrefab.transform).transform).AddComponent<ParticleSystem>();
         flames.emitFSM = L.ragdollPrefab.AddComponent<PlayMakerFSM>();
         L.pm.ragdollPrefab = L.ragdollPrefab;
 

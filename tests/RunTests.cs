@@ -9,7 +9,6 @@ public class RunTests : Scene
     public void J04_StartARun()
     {
         Boot();
-        var host = new Host(L);
         pm.checkpointIndex = 4;
         gm.currentTime = 30f;
         string report = host.Run("W 60");                       // walk into the start trigger

@@ -27,11 +27,14 @@ public abstract class Scene : IDisposable
         Application.persistentDataPath = Path.Combine(folder, "save");
     }
 
-    /// <summary>Builds the level and runs its first frame (Awake, Start, the first respawn).</summary>
+    protected Host host;
+
+    /// <summary>Builds the level and runs its first frames through the start's host (Awake, Start, the first respawn, the save loaded).</summary>
     protected Level Boot(int frames = 1)
     {
         L = Level.Build();
-        Engine.RunFrames(frames);
+        host = new Host(L);
+        host.Step(frames);
         return L;
     }
 
@@ -47,6 +50,8 @@ public abstract class Scene : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        SteamManager.SetInitializedForTest(false);
+        Steamworks.SteamUserStats.ResetForTest();
         Directory.SetCurrentDirectory(Path.GetTempPath());
         try { Directory.Delete(folder, true); } catch (IOException) { }
     }

@@ -36,6 +36,7 @@ public class Level
     public UIManager ui;
     public MenuScript menu;
     public AreaTriggerInterface introArea;
+    public UnityEngine.EventSystems.EventSystem eventSystem;
     public MidiLoadFromGameFolder midiLoader;
     public MidiExternalPlayer externalPlayer;
     public MidiFilePlayer builtInPlayer;
@@ -290,6 +291,8 @@ public class Level
         L.menu.audioClips = new[] { Clip("Menu Open"), Clip("Menu Swap"), Clip("Menu Close") };
         L.menu.audioVolume = new[] { 1f, 1f, 1f };
         L.menu.audioPitch = new[] { 1f, 1f, 1f };
+        Set(L.menu, "retroResolution", new Vector2(320.9f, 240f));
+        L.eventSystem = canvas.AddComponent<UnityEngine.EventSystems.EventSystem>();
 
         L.emoteCam = Make("Emote Cam"); L.emoteCam.SetActive(false);
         L.ragdollCam = Vcam("Ragdoll Cam");

@@ -98,3 +98,88 @@ public class UiTests : Scene
         Assert.Equal(1f, L.canvasGroup.alpha);
     }
 }
+
+public class MenuTests : Scene
+{
+    [Fact]
+    public void J19_PauseMenuAndSettings()
+    {
+        Boot();
+        var menu = L.menu;
+        L.ui.OpenToolTip("Hint");
+        menu.MenuOpen();
+        Assert.True(pm._isPaused);
+        Assert.False(gm.canInput || L.controller.movementEnabled);
+        Assert.Equal("Tooltip_Close", L.tooltipAnimator.currentState);
+        Assert.Equal("Menu_Open", L.menuFsm.events.Last());
+        Assert.Same(menu.defaultMenu, L.menuFsm.FsmVariables.FindFsmGameObject("menuTarget").Value);
+        Assert.Single(Played("Menu Open"));
+
+        var settings = menu.menuList[1];
+        menu.MenuSwapTo(settings);
+        Assert.Equal("Menu_Swap", L.menuFsm.events.Last());
+        Assert.Same(settings, L.menuFsm.FsmVariables.FindFsmGameObject("menuTarget").Value);
+        Assert.Single(Played("Menu Swap"));
+        L.menuFsm.FsmVariables.FindFsmBool("swapping").Value = true;   // the graph is mid-swap
+        menu.MenuSwapTo(menu.defaultMenu);
+        Assert.Same(settings, L.menuFsm.FsmVariables.FindFsmGameObject("menuTarget").Value);
+        Assert.Single(Played("Menu Swap"));
+        L.menuFsm.FsmVariables.FindFsmBool("swapping").Value = false;
+
+        menu.SetMusicVolume(0.25f);
+        Assert.Equal((0.25f, 0.25f), (L.externalPlayer.MPTK_Volume, L.builtInPlayer.MPTK_Volume));
+        var slider = new GameObject("Slider").AddComponent<UnityEngine.UI.Slider>();
+        slider.value = 0.75f;
+        menu.SetMusicVolume(slider);
+        Assert.Equal((0.75f, 0.75f), (L.externalPlayer.MPTK_Volume, L.builtInPlayer.MPTK_Volume));
+        menu.SetMainVolume(0.4f);
+        Assert.Equal(0.4f, AudioListener.volume);
+
+        gm.defaultVolume.profile.TryGet(out HauntedPSX.RenderPipelines.PSX.Runtime.CameraVolume cam);
+        gm.defaultVolume.profile.TryGet(out HauntedPSX.RenderPipelines.PSX.Runtime.CathodeRayTubeVolume crt);
+        gm.defaultVolume.profile.TryGet(out HauntedPSX.RenderPipelines.PSX.Runtime.TonemapperVolume tone);
+        Assert.Equal((1920, 1080), (cam.targetRasterizationResolutionWidth.value, cam.targetRasterizationResolutionHeight.value));
+        menu.ResolutionToggle(true);
+        Assert.Equal((320, 240), (cam.targetRasterizationResolutionWidth.value, cam.targetRasterizationResolutionHeight.value));
+        menu.CRTToggle(true);
+        menu.SetGamma(2.2f);
+        Assert.True(crt.isEnabled.value);
+        Assert.Equal(2.2f, tone.graypointOut.value);
+        menu.SetGraphicsDefaults();
+        Assert.Equal((1.8f, false, 1920), (tone.graypointOut.value, crt.isEnabled.value, cam.targetRasterizationResolutionWidth.value));
+        menu.ControlsInvertY(true);
+        menu.ControlsSetSensitivity(2.5f);
+        Assert.True(gm.invertY);
+        Assert.Equal(2.5f, gm.lookSensitivity);
+        menu.FullScreenToggle(false);
+        Assert.Equal((1280, 720, false), (Screen.width, Screen.height, Screen.fullScreen));
+        menu.FullScreenToggle(true);
+        Assert.Equal((1920, 1080, true), (Screen.width, Screen.height, Screen.fullScreen));
+        menu.CustomMIDIToggle(false);
+        Assert.False(gm.customMIDI);
+        Assert.True(L.builtInPlayer.MPTK_IsPlaying);
+
+        var sub = settings.AddComponent<UI_Submenu>();
+        sub.defaultSelect = new GameObject("Volume Slider");
+        sub.returnMenu = menu.defaultMenu;
+        settings.SetActive(false);
+        Engine.RunFrames(1);
+        settings.SetActive(true);
+        Engine.RunFrames(1);
+        Assert.Null(L.eventSystem.currentSelectedGameObject);
+        Engine.RunFrames(1);
+        Assert.Same(sub.defaultSelect, L.eventSystem.currentSelectedGameObject);   // two frames after opening
+        Press(KeyCode.Escape);                                    // Cancel goes back to returnMenu
+        Assert.Same(menu.defaultMenu, L.menuFsm.FsmVariables.FindFsmGameObject("menuTarget").Value);
+
+        menu.MenuClose();
+        Assert.Equal("Menu_Close", L.menuFsm.events.Last());
+        Assert.Single(Played("Menu Close"));
+        Assert.True(pm._isPaused);                                // closing does not unpause
+        menu.Unpause();
+        Assert.False(pm._isPaused);
+        Assert.True(gm.canInput && L.controller.movementEnabled);
+        menu.DeactivateMenus();
+        Assert.True(menu.menuList.All(m => !m.activeSelf));
+    }
+}

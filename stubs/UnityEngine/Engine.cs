@@ -209,6 +209,9 @@ namespace UnityEngine
             Physics.Reset();
             Random.InitState(0);
             Application.Reset();
+            Screen.SetResolution(1920, 1080, true);
+            AudioListener.volume = 1f;
+            Debug.logs.Clear();
             foreach (var r in resets) r();
         }
     }

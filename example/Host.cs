@@ -9,7 +9,7 @@ using UnityEngine;
 public class Host
 {
     readonly Level level;
-    int startEvents;
+    int startEvents, menuEvents;
     bool booted;
 
     public Host(Level level) { this.level = level; }
@@ -29,6 +29,15 @@ public class Host
             var events = level.startFsm.events;
             for (; startEvents < events.Count; startEvents++)
                 if (events[startEvents] == "EXT_Trigger") level.startScript.StartTrigger();
+            // The pause menu's graph: Cancel, pressed after the menu opened, closes it and unpauses.
+            bool opened = level.menuFsm.events.Count > menuEvents;
+            menuEvents = level.menuFsm.events.Count;
+            if (!opened && level.pm._isPaused && level.gm.characterActions.Cancel.WasPressed)
+            {
+                level.menu.MenuClose();
+                level.menu.Unpause();
+                menuEvents = level.menuFsm.events.Count;
+            }
         }
     }
 

@@ -60,6 +60,8 @@ namespace InControl
     public abstract class BindingSource
     {
         internal abstract float Read();
+        /// <summary>A press that started this frame (a key tapped again between two frames counts).</summary>
+        internal virtual bool Down() => false;
     }
     public class KeyBindingSource : BindingSource
     {
@@ -91,12 +93,14 @@ namespace InControl
             return new KeyCode[0];
         }
         internal override float Read() => Codes(key).Any(Input.GetKey) ? 1f : 0f;
+        internal override bool Down() => Codes(key).Any(Input.GetKeyDown);
     }
     public class MouseBindingSource : BindingSource
     {
         public readonly Mouse control;
         public static float ScaleX = 1f, ScaleY = 1f;
         public MouseBindingSource(Mouse control) { this.control = control; }
+        internal override bool Down() => control >= Mouse.LeftButton && control <= Mouse.MiddleButton && Input.GetMouseButtonDown(control - Mouse.LeftButton);
         internal override float Read()
         {
             switch (control)
@@ -134,7 +138,7 @@ namespace InControl
         public bool WasPressed => IsPressed && !(Mathf.Abs(last) > StateThreshold);
         public bool WasReleased => !IsPressed && Mathf.Abs(last) > StateThreshold;
         public bool HasChanged => current != last;
-        internal void Commit(float v, float r) { last = current; current = v; raw = r; }
+        internal void Commit(float v, float r, bool fresh = false) { last = fresh ? 0f : current; current = v; raw = r; }
         public static implicit operator bool(OneAxisInputControl c) => c.IsPressed;
         public static implicit operator float(OneAxisInputControl c) => c.Value;
     }
@@ -153,6 +157,7 @@ namespace InControl
         public void AddDefaultBinding(BindingSource b) => bindings.Add(b);
         public void ClearBindings() => bindings.Clear();
         internal float Read() { float v = 0; foreach (var b in bindings) v = Mathf.Max(v, b.Read()); return v; }
+        internal bool Down() => bindings.Any(b => b.Down());
     }
 
     /// <summary>Value = positive - negative.</summary>
@@ -188,7 +193,7 @@ namespace InControl
         protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction left, PlayerAction right, PlayerAction down, PlayerAction up) { var a = new PlayerTwoAxisAction(left, right, down, up); twoAxis.Add(a); return a; }
         internal void Update()
         {
-            foreach (var a in actions) { float v = Enabled ? a.Read() : 0; a.Commit(v, v); }
+            foreach (var a in actions) { float v = Enabled ? a.Read() : 0; a.Commit(v, v, Enabled && a.Down()); }
             foreach (var a in oneAxis) a.Update();
             foreach (var a in twoAxis) a.Update();
         }

@@ -20,13 +20,13 @@ namespace UnityEngine
     /// <summary>Keys, axes and mouse that the host sets; GetKeyDown/Up last the one frame after a change.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; set; }
         public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
-        /// <summary>(host) Holds or releases a key (mouse buttons are Mouse0..2).</summary>
-        public static void SetKey(KeyCode k, bool pressed) { if (pressed) held.Add(k); else held.Remove(k); }
+        /// <summary>(host) Holds or releases a key (mouse buttons are Mouse0..2); released and held again between two frames is a new press.</summary>
+        public static void SetKey(KeyCode k, bool pressed) { if (pressed) held.Add(k); else if (held.Remove(k)) released.Add(k); }
         /// <summary>(host) Sets an axis such as "Mouse X".</summary>
         public static void SetAxis(string name, float value) => axes[name] = value;
         /// <summary>(host) Releases every key and zeroes the axes.</summary>
@@ -34,11 +34,12 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             down.Clear(); up.Clear();
-            foreach (var k in held) if (!last.Contains(k)) down.Add(k);
+            foreach (var k in held) if (!last.Contains(k) || released.Contains(k)) down.Add(k);
+            released.Clear();
             foreach (var k in last) if (!held.Contains(k)) up.Add(k);
             last.Clear(); last.UnionWith(held);
         }
-        internal static void Reset() { held.Clear(); last.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); released.Clear(); last.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
         public static bool GetKey(KeyCode k) => last.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);

@@ -83,7 +83,7 @@ public class LightFlicker : MonoBehaviour
         {
             // Get Character Index and convert it to a light value
             arrayIndex = Mathf.FloorToInt(m_time % customLightFlicker.Length);
-            lightValue = (int)customLightFlicker[arrayIndex];
+            lightValue = (int)customLightFlicker[arrayIndex] - 97;
             Debug.Log(lightValue);
 
             // Light Color

@@ -103,9 +103,9 @@ public class MidiLoadFromGameFolder : MonoBehaviour
         //Remove filepath and only leave name of file
         foreach (string file in fileNames)
         {
-            // Only '\\' is treated as a separator, e.g. "C:\\Game\\Midi\\song.mid" gives
-            // "song.mid".
-            string[] split = file.Split('\\');
+            // Both '\\' and '/' are separators, e.g. "C:\\Game\\Midi\\song.mid" and
+            // "/game/Midi/song.mid" give "song.mid".
+            string[] split = file.Split('\\', '/');
             string filename = split[split.Length - 1];
             cleanNames.Add(filename);
         }

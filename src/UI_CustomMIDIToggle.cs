@@ -21,7 +21,7 @@ public class UI_CustomMIDIToggle : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (loader.fileNames.Count > 0)
+        if (loader.fileNames.Count > 0 && loader.fileNames[0] != "")
         {
             toggle.interactable = true;
         }

@@ -70,7 +70,7 @@ public class Host
             else
             {
                 int frames = parts.Length > 1 ? int.Parse(parts[1]) : 1;
-                var keys = parts[0] == "wait" ? new List<KeyCode>() : parts[0].Split('+').Select(Key).ToList();
+                var keys = parts[0] == "wait" ? new List<KeyCode>() : parts[0] == "+" ? new List<KeyCode> { KeyCode.Plus } : parts[0].Split('+').Select(Key).ToList();
                 foreach (var k in keys) Input.SetKey(k, true);
                 Step(frames);
                 foreach (var k in keys) Input.SetKey(k, false);
@@ -104,6 +104,8 @@ public class Host
             ["checkpoint"] = pm.checkpointIndex.ToString(),
             ["dead"] = pm._isDead.ToString(),
             ["paused"] = pm._isPaused.ToString(),
+            ["song"] = level.builtInPlayer.MPTK_IsPlaying ? level.builtInPlayer.MPTK_MidiName
+                : level.externalPlayer.MPTK_IsPlaying ? gm.currentSongName : "none",
         };
     }
 

@@ -112,3 +112,152 @@ public class MusicTests : Scene
         Assert.Equal("MIDI Folder Empty!", gm.currentSongName);
     }
 }
+
+public class SoundTests : Scene
+{
+    [Fact]
+    public void J21_SoundEffectsAndAmbience()
+    {
+        Boot();
+        var am = L.audio;
+        var a = Level.Clip("A", 1f); var b = Level.Clip("B", 1f);
+        am.PlayLocal(a);                                          // round-robin over the pool
+        am.PlayLocal(a, 0.5f);
+        am.PlayLocal(b, 0.4f, 1.5f);
+        Assert.Equal(new[] { a, a, b }, am.sources.Take(3).Select(s => s.clip));
+        Assert.Equal((0.4f, 1.5f), (am.sources[2].volume, am.sources[2].pitch));
+        am.PlayLocal(b, 0.9f, 0.8f, true);                        // single instance: b restarts on its source
+        Assert.Null(am.sources[3].clip);
+        Assert.Equal(2, am.sources[2].played.Count);
+        Assert.Equal((0.9f, 0.8f), (am.sources[2].volume, am.sources[2].pitch));
+        am.singleClipInstance = true;
+        am.PlayLocal(a, 0.3f);                                    // restart keeps the old pitch
+        Assert.Equal(2, am.sources[0].played.Count);
+
+        am.PlayPositioned(a, new Vector3(1, 2, 3), 0.6f, 2f);    // moved before playing
+        var p = am.positionedSources[0];
+        Near(new Vector3(1, 2, 3), p.played.Single().position);
+        Assert.Equal((0.6f, 2f), (p.volume, p.pitch));
+        am.PlayPositioned(b, new Vector3(4, 0, 0));               // no volume or pitch: both reset to 1
+        Assert.Equal((1f, 1f), (am.positionedSources[1].volume, am.positionedSources[1].pitch));
+        am.PlayPositioned(a, new Vector3(9, 9, 9));               // single instance: same source, moved
+        Near(new Vector3(9, 9, 9), p.transform.position);
+        Assert.Equal(1f, p.volume);
+        var bare = new GameObject("Bare").AddComponent<AudioManager>();
+        bare.PlayLocal(a);
+        bare.PlayPositioned(a, Vector3.zero, 1f);
+        Assert.Equal(2, Debug.logs.Count(l => l.type == LogType.Warning && l.message.Contains("No AudioSource found")));
+
+        L.audio.ambienceSource.volume = 0.5f;                     // fade out, swap, fade in
+        var wind = Level.Clip("Wind", 10f);
+        am.AmbienceTransitionClip(wind, 5f, 0.4f, 1.2f);
+        Engine.RunFrames(5);
+        float mid = am.ambienceSource.volume;
+        Assert.InRange(mid, 0.01f, 0.49f);
+        Engine.RunFrames(60);
+        Assert.Same(wind, am.ambienceSource.clip);
+        Assert.Equal(1.2f, am.ambienceSource.pitch);
+        Engine.RunFrames(120);
+        Assert.Equal(0.4f, am.ambienceSource.volume);
+        am.AmbienceTransitionClip(wind, 5f, 0.1f, 1f);           // the same clip again: ignored
+        Assert.Contains(Debug.logs, l => l.message.StartsWith("Ambience clip is already playing"));
+        am.SnapShotTransition(1, 2f);
+        Assert.Equal(2f, am.snapshots[1].lastTransition);
+        Assert.Same(am.snapshots[1], L.mixer.current);
+
+        var sfx = L.sfx;                                          // music crossfade on the source
+        sfx.musicSource.volume = 0.3f;
+        sfx.transitionSpeed = 10f;
+        sfx.MusicTransition(1);
+        Engine.RunFrames(60);
+        Assert.Same(sfx.musicClips[1], sfx.musicSource.clip);
+        Assert.Equal(0.3f, sfx.musicSource.volume);
+        int plays = sfx.musicSource.played.Count;
+        sfx.MusicTransition(1);                                   // same clip: ignored
+        Engine.RunFrames(5);
+        Assert.Equal(plays, sfx.musicSource.played.Count);
+        sfx.MusicTransitionOverride(1, 10f);                      // override restarts it
+        Engine.RunFrames(60);
+        Assert.Equal(plays + 1, sfx.musicSource.played.Count);
+
+        sfx.AmbienceTransition(1);                                // ambience through the mixer, in dB
+        float db = 0, low = 0;
+        for (int i = 0; i < 30; i++) { Engine.RunFrames(1); L.mixer.GetFloat("AmbienceVolume", out db); low = Mathf.Min(low, db); }
+        Assert.True(low <= -60f);
+        Assert.Same(sfx.ambienceClips[1], sfx.ambienceSource.clip);
+        Engine.RunFrames(60);
+        L.mixer.GetFloat("AmbienceVolume", out db);
+        Assert.True(db > -1f);
+
+        var zone = Level.Box("Cave", new Vector3(6, 1, 0), new Vector3(2, 2, 2), true);
+        var trigger = zone.AddComponent<SFX_AmbienceTrigger>();
+        trigger.bgmClip = Level.Clip("Cave Music", 30);
+        trigger.musicVolume = 0.7f;
+        trigger.ambienceClip = Level.Clip("Drips", 30);
+        trigger.ambienceTransitionSpeed = 10f;
+        Engine.RunFrames(1);
+        L.player.transform.position = new Vector3(6, 0, 0);
+        Engine.RunFrames(100);
+        Assert.Equal(0.7f, sfx.musicVolume);
+        Assert.Equal(sfx.defaultAmbienceVol, sfx.ambienceVolume);   // -1: the default
+        Assert.Equal("Cave Music", sfx.musicSource.clip.name);
+        Assert.Equal("Drips", sfx.ambienceSource.clip.name);
+
+        var river = new GameObject("River").AddComponent<Audio_PositionOnLine>();
+        river.source = new GameObject("River Sound").transform;
+        river.pointStart = new GameObject("Start").transform;
+        river.pointEnd = new GameObject("End").transform;
+        river.pointEnd.position = new Vector3(10, 0, 0);
+        L.camera.transform.position = new Vector3(15, 2, 0);
+        Engine.RunFrames(1);
+        Near(new Vector3(10, 0, 0), river.source.position);
+        L.camera.transform.position = new Vector3(4, 2, 3);
+        Engine.RunFrames(1);
+        Near(new Vector3(4, 0, 0), river.source.position);
+    }
+
+    [Fact]
+    public void Footsteps_follow_the_surface_and_speed()
+    {
+        Boot(3);
+        var steps = L.player.GetComponent<PlayerFootsteps>();
+        L.ground.AddComponent<FootstepSurface>().surfaceIndex = 1;
+        steps.playAccent = true; steps.probability = 100; steps.accentClip = new[] { Level.Clip("Clank") };
+        Engine.RunFrames(1);
+        steps.PlayClip();
+        var step = Played("Step Grass").Single();
+        Assert.Equal(steps.volumeMin, step.volume);                // standing still: the quietest
+        Assert.Single(Played("Clank"));
+        Input.SetKey(KeyCode.W, true);
+        Engine.RunFrames(30);
+        steps.PlayClip();
+        Assert.Equal(steps.volumeMax, Played("Step Grass").Max(s => s.volume));
+        L.player.SendMessage("ParticleFX", 0);                   // the animation's dust event
+        var dust = steps.pSys.emitted.Single();
+        Near(steps.footL.position, dust.p.position);
+        Assert.Equal(steps.particleSize, dust.p.startSize);
+
+        var pitch = L.player.AddComponent<SFX_RandomPitch>();
+        pitch.jumpScript = L.player.GetComponent<TFP_AutoJump>();
+        pitch.source = L.player.GetComponent<AudioSource>();
+        pitch.clips01 = new[] { Level.Clip("Stone") };
+        pitch.clips02 = new[] { Level.Clip("Sand") };
+        var sandTex = new Texture2D(1, 1);
+        pitch.materials01 = new[] { new Material() };
+        pitch.materials02 = new[] { new Material { mainTexture = sandTex } };
+        pitch.mask = Physics.DefaultRaycastLayers;
+        pitch.rayOrigin = L.cameraController.camTarget;
+        Engine.RunFrames(1);
+        pitch.PlayRandomClip();                                   // ground with no renderer: the first set
+        Assert.Single(Played("Stone"));
+        var rend = L.ground.AddComponent<MeshRenderer>();
+        rend.sharedMaterial = new Material { mainTexture = sandTex };
+        pitch.PlayRandomClip();                                   // matched by texture
+        Assert.Single(Played("Sand"));
+
+        var rush = new GameObject("Rush").AddComponent<EvnoTra.RushStepEvent>();
+        L.player.transform.position = new Vector3(2, 0, 5);
+        rush.PlayStepSound(Level.Clip("Rush Step"));
+        Near(new Vector3(2, 0, 5), Played("Rush Step").Single().position);
+    }
+}

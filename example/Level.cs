@@ -156,7 +156,7 @@ public class Level
         L.cameraController = camRig.AddComponent<ThirdPersonCameraController>();
 
         // Player
-        L.player = Make("Player");
+        L.player = Make("Player", Make("Player Root").transform);   // the scene's parent, which leaving a platform returns to
         L.player.tag = "Player";
         L.characterController = L.player.AddComponent<CharacterController>();
         L.characterController.center = new Vector3(0, 1, 0);

@@ -53,6 +53,9 @@ public class Level
     public GameObject emoteCam, resetObject;
     public AudioMixer mixer;
 
+    /// <summary>The player's own layer, which the camera's collision rays leave out.</summary>
+    public const int PlayerLayer = 8;
+
     public static GameObject Make(string name, Transform parent = null, Vector3? pos = null)
     {
         var g = new GameObject(name);
@@ -150,6 +153,7 @@ public class Level
 
         // Camera
         L.camera = Make("Main Camera", null, new Vector3(0, 3, -6));
+        L.camera.transform.rotation = Quaternion.Euler(15, 0, 0);
         L.camera.tag = "MainCamera";
         L.camera.AddComponent<Camera>();
         var camRig = Make("Camera Rig");
@@ -158,6 +162,7 @@ public class Level
         // Player
         L.player = Make("Player", Make("Player Root").transform);   // the scene's parent, which leaving a platform returns to
         L.player.tag = "Player";
+        L.player.layer = PlayerLayer;
         L.characterController = L.player.AddComponent<CharacterController>();
         L.characterController.center = new Vector3(0, 1, 0);
         L.controller = L.player.AddComponent<FPSController>();
@@ -227,8 +232,13 @@ public class Level
         footsteps.footR = Make("Foot R", L.player.transform).transform;
         L.player.AddComponent<RushController>();
 
-        L.cameraController.player = L.player.transform;
-        L.cameraController.camTarget = Make("Cam Target", L.player.transform, new Vector3(0, 1.5f, 0)).transform;
+        L.cameraController.player = Make("Camera Focus", L.player.transform, new Vector3(0, 1.5f, 0)).transform;
+        camRig.transform.position = L.cameraController.player.position;
+        L.cameraController.currentAngles = new Vector2(180, 0);
+        camRig.transform.rotation = Quaternion.Euler(0, 180, 0);       // the pivot faces the camera, behind the player
+        L.cameraController.camTarget = Make("Cam Target", camRig.transform).transform;
+        L.cameraController.camTarget.localPosition = new Vector3(0, 1.5f, 6);
+        L.cameraController.camCollisionLayers = Physics.DefaultRaycastLayers & ~(1 << PlayerLayer);
         L.cameraController.cam = L.camera.transform;
         L.cameraController.fpsController = L.controller;
         L.cameraController.maxCamDistance = 8f;

@@ -36,6 +36,7 @@ public class Level
     public UIManager ui;
     public MenuScript menu;
     public AreaTriggerInterface introArea;
+    public PSX_Skybox sky;
     public UnityEngine.EventSystems.EventSystem eventSystem;
     public MidiLoadFromGameFolder midiLoader;
     public MidiExternalPlayer externalPlayer;
@@ -279,6 +280,9 @@ public class Level
         L.songTitleFsm = Make("Song Title", canvas.transform).AddComponent<PlayMakerFSM>();
         L.fadeFsm = Make("Fade", canvas.transform).AddComponent<PlayMakerFSM>();
         var skybox = Make("Skybox", canvas.transform).AddComponent<RawImage>();
+        L.sky = skybox.gameObject.AddComponent<PSX_Skybox>();
+        L.sky.objRot = L.sky.objRot_vert = L.sky.objRot_Z = L.camera.transform;
+        L.sky.texCol = Color.white;
         L.gameUI = new[] { Make("Clock UI", canvas.transform), Make("Tries UI", canvas.transform) };
         foreach (var g in L.gameUI) g.SetActive(false);
         var tooltip = Make("Tooltip", canvas.transform);

@@ -365,9 +365,24 @@ public class Level
     static GameObject PoolBall(string name, bool cannonball)
     {
         var g = Make(name);
-        g.AddComponent<SphereCollider>();
-        g.AddComponent<Rigidbody>();
+        g.AddComponent<SphereCollider>().radius = 0.25f;
+        var rb = g.AddComponent<Rigidbody>();
         g.tag = "Obstacle";
+        if (cannonball)
+        {
+            var ball = g.AddComponent<Obstacle_CannonBall>();
+            ball.explosionClip = Clip("Boom");
+            ball.volume = ball.pitch = 1f;
+        }
+        else
+        {
+            var boulder = g.AddComponent<ObstacleBoulderScript>();
+            boulder.bounceClip = Clip("Bounce");
+            Set(boulder, "rb", rb);
+            var source = g.AddComponent<AudioSource>();
+            source.playOnAwake = false;
+            Set(boulder, "source", source);
+        }
         return g;
     }
 }

@@ -79,3 +79,87 @@ public class BirdTests : Scene
         Assert.True(pm._isDead);
     }
 }
+
+public class PortalTests : Scene
+{
+    [Fact]
+    public void J31_PortalFlamesTeleporters()
+    {
+        Boot(3);
+        var portal = Level.Box("Portal", new Vector3(10, 1, 10), new Vector3(4, 2, 4), true);
+        var fx = portal.AddComponent<PortalFXScript>();
+        fx.planeWave = Level.Make("Wave", portal.transform, new Vector3(10, 0.5f, 10)).transform;
+        fx.anim = portal.AddComponent<Animator>();
+        fx.clip = Level.Clip("Splash"); fx.clip2 = Level.Clip("Hum");
+        Engine.RunSeconds(0.3f);
+        Assert.Equal(0.75f, fx.anim.GetFloat("Speed"));
+        Assert.Equal(1f, fx.planeWave.localScale.y, 3);
+        L.player.transform.position = new Vector3(9, 0, 11);       // in: the wave grows and follows
+        Engine.RunSeconds(0.3f);
+        Assert.Equal(3f, fx.planeWave.localScale.y, 3);
+        Assert.Equal(4f, fx.anim.GetFloat("Speed"));
+        Assert.Single(Played("Splash"));
+        Assert.Single(Played("Hum"));
+        L.player.transform.position = new Vector3(11, 0, 9);
+        Engine.RunFrames(1);
+        Near(new Vector3(11, 0.5f, 9), fx.planeWave.position);
+        L.player.transform.position = new Vector3(0, 0, 0);        // out: it settles over five times as long
+        Engine.RunSeconds(0.6f);
+        Assert.InRange(fx.planeWave.localScale.y, 1.2f, 2.8f);
+        Engine.RunSeconds(0.7f);
+        Assert.Equal(1f, fx.planeWave.localScale.y, 3);
+        Near(new Vector3(11, 0.5f, 9), fx.planeWave.position);
+
+        var flameType = ScriptableObject.CreateInstance<FlameType>();
+        Level.Set(flameType, "emissionRate", 3f);
+        Level.Set(flameType, "emitAll", true);
+        var torch = new GameObject("Torch");
+        torch.SetActive(false);
+        var root = Level.Make("Root", torch.transform, new Vector3(2, 0, 0));
+        Level.Make("Point", root.transform, new Vector3(2, 1, 0));
+        var flames = torch.AddComponent<FX_FlameScript>();
+        flames.rootObject = root;
+        flames.pSystem = Level.Make("PS", Level.Make("PS Holder", torch.transform).transform).AddComponent<ParticleSystem>();
+        flames.emitFSM = torch.AddComponent<PlayMakerFSM>();
+        flames.flameType = flameType;
+        torch.SetActive(true);
+        Engine.RunFrames(1);
+        Assert.False(flames.emitFSM.enabled);
+        flames.emitFlames = true;
+        Engine.RunFrames(1);
+        Assert.True(flames.emitFSM.enabled);
+        Assert.Equal(3f, flames.emitFSM.FsmVariables.FindFsmFloat("emitRate").Value);
+        Assert.True(flames.emitFSM.FsmVariables.FindFsmBool("emitAll").Value);
+        Assert.Same(flameType.FlameColor, flames.pSystem.colorOverLifetime.color.gradient);
+        Level.Set(flameType, "emissionRate", 9f);                  // applied once only
+        Engine.RunFrames(1);
+        Assert.Equal(3f, flames.emitFSM.FsmVariables.FindFsmFloat("emitRate").Value);
+        flames.EmitAll();                                          // in the root's space
+        Assert.Equal(new[] { Vector3.zero, new Vector3(0, 1, 0) }, flames.pSystem.emitted.Select(e => e.p.position).OrderBy(p => p.y));
+        flames.EmitRandom();
+        Assert.Equal(3, flames.pSystem.emitted.Count);
+
+        var tele = Level.Box("Teleporter", new Vector3(-10, 1, -10), new Vector3(2, 2, 2), true);
+        var ts = tele.AddComponent<TeleporterScript>();
+        ts.destination = Level.Make("Destination", null, new Vector3(-10, 0, 30)).transform;
+        ts.clip = Level.Clip("Warp"); ts.clip2 = Level.Clip("Warp Low");
+        ts.pitch = 1.2f;
+        Engine.RunFrames(1);
+        L.player.transform.position = new Vector3(-10, 0, -10);
+        Engine.RunFrames(2);
+        Assert.True(L.player.transform.position.z > 29f);
+        Assert.Equal(1.2f, Played("Warp").Single().pitch);
+        Assert.Equal(0.6f, Played("Warp Low").Single().pitch, 4);
+        pm.checkpointList = new[] { L.checkpointScript };
+        ts.checkpointTele = true;                                  // sets that checkpoint and flame-kills
+        ts.flame = flameType;
+        L.player.transform.position = new Vector3(-10, 0, -10);
+        Engine.RunFrames(2);
+        Assert.True(pm._isDead);
+        Assert.Same(L.checkpointScript, pm.currentCheckpoint);
+        Assert.Same(flameType, pm._ragdollInstance.GetComponent<FX_FlameScript>().flameType);
+        Engine.RunSeconds(1f);
+        Press(KeyCode.Space);
+        Near(L.checkpointScript.spawnPoint.position, L.player.transform.position, 0.3f);
+    }
+}

@@ -60,6 +60,34 @@ public class CoreTests : Scene
     }
 
     [Fact]
+    public void J09_Areas()
+    {
+        Boot();
+        var a = L.areas;
+        gm.LoadArea(1);                       // the current area (0) stays on
+        Assert.Equal(new[] { true, true, false, false }, Active(a));
+        Assert.Equal(1, gm.currentArea);
+        gm.LoadArea(7);                       // out of range: nothing changes
+        Assert.Equal(1, gm.currentArea);
+        Assert.Equal(new[] { true, true, false, false }, Active(a));
+        a[3].SetActive(true);
+        gm.LoadArea(2);                       // every area but the current one goes off
+        Assert.Equal(new[] { false, true, true, false }, Active(a));
+        Assert.Equal(2, gm.currentArea);
+        gm.LoadArea(-1);
+        Assert.Equal(new[] { true, false, true, false }, Active(a));
+        Assert.Equal(2, gm.currentArea);
+        gm.LoadAreaHard(1);                   // all off first, then the target
+        Assert.Equal(new[] { false, true, false, false }, Active(a));
+        Assert.Equal(1, gm.currentArea);
+        gm.lastCheckpointArea = 0;
+        pm.Respawn();                         // loads the last checkpoint's area
+        Assert.Equal(0, gm.currentArea);
+        pm.Respawn(3);                        // loads that area hard
+        Assert.Equal(new[] { false, false, false, true }, Active(a));
+    }
+
+    [Fact]
     public void J06_ClockAndCountdown()
     {
         Boot();

@@ -21,6 +21,7 @@ public class GunTests : Scene
         eye.skeleSound = Level.Clip("Crumble");
         eye.mask = Physics.DefaultRaycastLayers;
         eye.laserWidth = 0.2f;
+        eye.flameType = ScriptableObject.CreateInstance<FlameType>();
         g.SetActive(true);
         return eye;
     }

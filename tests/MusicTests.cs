@@ -144,6 +144,8 @@ public class SoundTests : Scene
         Near(new Vector3(9, 9, 9), p.transform.position);
         Assert.Equal(1f, p.volume);
         var bare = new GameObject("Bare").AddComponent<AudioManager>();
+        bare.externalPlayer = L.externalPlayer;
+        bare.ambienceSource = am.ambienceSource;
         bare.PlayLocal(a);
         bare.PlayPositioned(a, Vector3.zero, 1f);
         Assert.Equal(2, Debug.logs.Count(l => l.type == LogType.Warning && l.message.Contains("No AudioSource found")));

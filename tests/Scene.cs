@@ -47,12 +47,15 @@ public abstract class Scene : IDisposable
 
     protected static void Press(KeyCode k, int frames = 1) { Input.SetKey(k, true); Engine.RunFrames(frames); Input.SetKey(k, false); }
 
+    /// <summary>Resets the scene; a script that threw during the test fails it, as the log would show in Unity.</summary>
     public void Dispose()
     {
+        var thrown = Engine.exceptions.ToList();
         Engine.Reset();
         SteamManager.SetInitializedForTest(false);
         Steamworks.SteamUserStats.ResetForTest();
         Directory.SetCurrentDirectory(Path.GetTempPath());
         try { Directory.Delete(folder, true); } catch (IOException) { }
+        Assert.Empty(thrown);
     }
 }

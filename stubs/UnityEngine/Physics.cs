@@ -39,14 +39,16 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Live => colliderEnabled && !destroyed && gameObject.activeInHierarchy;
         public Bounds bounds { get { WorldBox(out var c, out var he); return new Bounds(c, he * 2f); } }
+        // The shape queries below treat the collider as the capsule its Proxy gives (a sphere when
+        // both ends meet); BoxCollider overrides them with its exact box.
         /// <summary>World centre and half extents of the axis-aligned box around the shape.</summary>
-        internal abstract void WorldBox(out Vector3 center, out Vector3 halfExtents);
+        internal virtual void WorldBox(out Vector3 c, out Vector3 he) { Proxy(out var a, out var b, out float r); c = (a + b) * 0.5f; he = new Vector3(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y), Mathf.Abs(a.z - b.z)) * 0.5f + Vector3.one * r; }
         /// <summary>Nearest point of the shape to p (p itself when inside).</summary>
-        public abstract Vector3 ClosestPoint(Vector3 p);
+        public virtual Vector3 ClosestPoint(Vector3 p) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleClosest(a, b, r, p); }
         /// <summary>Outward direction and depth for a point inside the shape.</summary>
-        internal abstract Vector3 OutwardAt(Vector3 p, out float depth);
+        internal virtual Vector3 OutwardAt(Vector3 p, out float depth) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleOut(a, b, r, p, out depth); }
         /// <summary>First hit of a ray on the shape grown by r, from outside it.</summary>
-        internal abstract bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 normal);
+        internal virtual bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 n) { Proxy(out var a, out var b, out float rr); return Shapes.RayCapsule(o, d, a, b, rr + r, out t, out n); }
         /// <summary>A segment and radius that stand for the shape when it moves.</summary>
         internal abstract void Proxy(out Vector3 a, out Vector3 b, out float r);
         public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
@@ -132,13 +134,7 @@ namespace UnityEngine
     {
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
-        Vector3 C => transform.TransformPoint(center);
-        float R => radius * MaxAbs(transform.lossyScale);
-        internal override void WorldBox(out Vector3 c, out Vector3 he) { c = C; he = Vector3.one * R; }
-        public override Vector3 ClosestPoint(Vector3 p) { Vector3 c = C, d = p - c; float r = R; return d.magnitude <= r ? p : c + d.normalized * r; }
-        internal override Vector3 OutwardAt(Vector3 p, out float depth) { Vector3 d = p - C; depth = R - d.magnitude; return d.sqrMagnitude > 1e-10f ? d.normalized : Vector3.up; }
-        internal override bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 normal) => Shapes.RaySphere(o, d, C, R + r, out t, out normal);
-        internal override void Proxy(out Vector3 a, out Vector3 b, out float r) { a = b = C; r = R; }
+        internal override void Proxy(out Vector3 a, out Vector3 b, out float r) { a = b = transform.TransformPoint(center); r = radius * MaxAbs(transform.lossyScale); }
     }
 
     public class CapsuleCollider : Collider
@@ -146,10 +142,6 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float radius = 0.5f, height = 2f;
         public int direction = 1;
-        internal override void WorldBox(out Vector3 c, out Vector3 he) { Proxy(out var a, out var b, out float r); c = (a + b) * 0.5f; he = new Vector3(Mathf.Abs(a.x - b.x), Mathf.Abs(a.y - b.y), Mathf.Abs(a.z - b.z)) * 0.5f + Vector3.one * r; }
-        public override Vector3 ClosestPoint(Vector3 p) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleClosest(a, b, r, p); }
-        internal override Vector3 OutwardAt(Vector3 p, out float depth) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleOut(a, b, r, p, out depth); }
-        internal override bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 n) { Proxy(out var a, out var b, out float rr); return Shapes.RayCapsule(o, d, a, b, rr + r, out t, out n); }
         internal override void Proxy(out Vector3 a, out Vector3 b, out float r)
         {
             Vector3 s = transform.lossyScale;
@@ -173,10 +165,6 @@ namespace UnityEngine
         public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
         public Vector3 velocity { get; private set; }
 
-        internal override void WorldBox(out Vector3 c, out Vector3 he) { Proxy(out var a, out var b, out float r); c = (a + b) * 0.5f; he = new Vector3(r, Mathf.Abs(a.y - b.y) * 0.5f + r, r); }
-        public override Vector3 ClosestPoint(Vector3 p) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleClosest(a, b, r, p); }
-        internal override Vector3 OutwardAt(Vector3 p, out float depth) { Proxy(out var a, out var b, out float r); return Shapes.CapsuleOut(a, b, r, p, out depth); }
-        internal override bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 n) { Proxy(out var a, out var b, out float rr); return Shapes.RayCapsule(o, d, a, b, rr + r, out t, out n); }
         internal override void Proxy(out Vector3 a, out Vector3 b, out float r)
         {
             Vector3 s = transform.lossyScale;

@@ -121,8 +121,9 @@ namespace UnityEngine
         {
             foreach (var a in Engine.components.OfType<Animator>().ToList())
             {
-                if (a.isActiveAndEnabled) a.stateTime += Time.deltaTime * a.speed;
-                if (a.isActiveAndEnabled && a.IK(AvatarIKGoal.LeftHand).pw >= 0) Messages.SendTo(a.gameObject, "OnAnimatorIK", 0);
+                if (!a.isActiveAndEnabled) continue;
+                a.stateTime += Time.deltaTime * a.speed;
+                Messages.SendTo(a.gameObject, "OnAnimatorIK", 0);
             }
         }
     }

@@ -45,13 +45,16 @@ namespace UnityEngine
             if (c is Behaviour b && b.isEnabled && !c.destroyed && c.gameObject.activeInHierarchy) Messages.Call(c, "OnEnable");
         }
 
-        internal static List<(GameObject go, bool was)> ActiveStates(GameObject g)
+        /// <summary>The object and all its descendants, parents before children.</summary>
+        internal static List<GameObject> Subtree(GameObject g)
         {
-            var list = new List<(GameObject, bool)>();
-            void Walk(GameObject o) { list.Add((o, o.activeInHierarchy)); foreach (var ch in o.transform.children.ToArray()) Walk(ch.gameObject); }
+            var list = new List<GameObject>();
+            void Walk(GameObject o) { list.Add(o); foreach (var ch in o.transform.children) Walk(ch.gameObject); }
             Walk(g);
             return list;
         }
+
+        internal static List<(GameObject go, bool was)> ActiveStates(GameObject g) => Subtree(g).Select(o => (o, o.activeInHierarchy)).ToList();
 
         internal static void ActivityChanged(List<(GameObject go, bool was)> before)
         {
@@ -82,9 +85,7 @@ namespace UnityEngine
             if (o is null || o.destroyed) return;
             if (o is GameObject g)
             {
-                var all = new List<GameObject>();
-                void Walk(GameObject x) { all.Add(x); foreach (var ch in x.transform.children.ToArray()) Walk(ch.gameObject); }
-                Walk(g);
+                var all = Subtree(g);
                 foreach (var x in all)
                     if (x.activeInHierarchy)
                         foreach (var c in x.components.ToArray())
@@ -281,7 +282,7 @@ namespace UnityEngine
 
         internal static void ApplyDefaults(object obj, int depth = 0)
         {
-            if (depth > 6 || obj.GetType().Assembly == typeof(Object).Assembly && depth == 0 && !(obj is MonoBehaviour) && !(obj is ScriptableObject)) return;
+            if (depth > 6) return;
             foreach (var f in Fields(obj.GetType(), typeof(MonoBehaviour)))
             {
                 if (!IsSerialized(f) || f.DeclaringType.Assembly == typeof(Object).Assembly && depth == 0) continue;

@@ -10,7 +10,6 @@ namespace DG.Tweening
     public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic }
     public enum LoopType { Restart, Yoyo, Incremental }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public delegate void TweenCallback();
 
     public abstract class Tween
     {
@@ -19,9 +18,7 @@ namespace DG.Tweening
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
-        internal bool playing = true, started, killed, complete, nested, autoKill = true;
-        internal TweenCallback onComplete;
-        public bool active => !killed;
+        internal bool playing = true, started, killed, complete;
         internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
         /// <summary>Puts the tween at elapsed time t (loops included).</summary>
@@ -64,8 +61,7 @@ namespace DG.Tweening
             {
                 complete = true;
                 playing = false;
-                onComplete?.Invoke();
-                if (autoKill) killed = true;
+                killed = true;
             }
         }
 
@@ -73,15 +69,12 @@ namespace DG.Tweening
         public void Play() { if (!killed) playing = true; }
         public void Pause() => playing = false;
         public bool IsPlaying() => playing && !killed && !complete;
-        public bool IsActive() => !killed;
-        public bool IsComplete() => complete;
         public void Restart()
         {
             if (killed) return;
             elapsed = 0; complete = false; playing = true;
             if (started) Goto(0);
         }
-        public void Complete() { if (!killed) { elapsed = FullDuration; Goto(elapsed); complete = true; playing = false; if (autoKill) killed = true; } }
     }
 
     public sealed class Tweener<T> : Tween
@@ -105,7 +98,6 @@ namespace DG.Tweening
         public Sequence Append(Tween t)
         {
             DOTween.tweens.Remove(t);
-            t.nested = true;
             items.Add((duration, t));
             duration += t.duration * Mathf.Max(1, t.loops);
             return this;
@@ -155,7 +147,6 @@ namespace DG.Tweening
             tweens.RemoveAll(t => t.killed);
         }
         public static Sequence Sequence() => Add(new Sequence());
-        public static Tweener<T> To<T>(Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp) => Add(new Tweener<T>(null, get, set, end, duration, lerp));
         public static bool IsTweening(object target, bool alsoCheckIfIsPlaying = false) =>
             tweens.Any(t => !t.killed && !t.complete && Equals(t.target, target) && (!alsoCheckIfIsPlaying || t.playing));
         public static int Kill(object target, bool complete = false)
@@ -164,17 +155,12 @@ namespace DG.Tweening
             foreach (var t in list) t.Kill(complete);
             return list.Count;
         }
-        public static int KillAll(bool complete = false) { int n = tweens.Count; foreach (var t in tweens) t.Kill(complete); return n; }
-        public static int TotalPlayingTweens() => tweens.Count(t => t.IsPlaying());
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType type = LoopType.Restart) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = type; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback a) where T : Tween { t.onComplete = a; return t; }
     }
 
     public static class ShortcutExtensions
@@ -183,13 +169,9 @@ namespace DG.Tweening
         static float F(float a, float b, float t) => Mathf.LerpUnclamped(a, b, t);
         static Tweener<T> T<T>(object target, Func<T> get, Action<T> set, T end, float d, Func<T, T, float, T> lerp) => DOTween.Add(new Tweener<T>(target, get, set, end, d, lerp));
         public static Tweener<Vector3> DOMove(this Transform t, Vector3 end, float d, bool snapping = false) => T(t, () => t.position, v => t.position = v, end, d, V);
-        public static Tweener<Vector3> DOLocalMove(this Transform t, Vector3 end, float d, bool snapping = false) => T(t, () => t.localPosition, v => t.localPosition = v, end, d, V);
         public static Tweener<Quaternion> DORotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast) =>
             T(t, () => t.rotation, v => t.rotation = v, Quaternion.Euler(end), d, Quaternion.SlerpUnclamped);
-        public static Tweener<Quaternion> DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast) =>
-            T(t, () => t.localRotation, v => t.localRotation = v, Quaternion.Euler(end), d, Quaternion.SlerpUnclamped);
         public static Tweener<Vector3> DOScale(this Transform t, Vector3 end, float d) => T(t, () => t.localScale, v => t.localScale = v, end, d, V);
-        public static Tweener<Vector3> DOScale(this Transform t, float end, float d) => DOScale(t, Vector3.one * end, d);
         public static Tweener<float> DOScaleX(this Transform t, float end, float d) => T(t, () => t.localScale.x, v => t.localScale = new Vector3(v, t.localScale.y, t.localScale.z), end, d, F);
         public static Tweener<float> DOScaleY(this Transform t, float end, float d) => T(t, () => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), end, d, F);
         public static Tweener<float> DOScaleZ(this Transform t, float end, float d) => T(t, () => t.localScale.z, v => t.localScale = new Vector3(t.localScale.x, t.localScale.y, v), end, d, F);

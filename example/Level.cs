@@ -239,10 +239,11 @@ public class Level
         camRig.transform.rotation = Quaternion.Euler(0, 180, 0);       // the pivot faces the camera, behind the player
         L.cameraController.camTarget = Make("Cam Target", camRig.transform).transform;
         L.cameraController.camTarget.localPosition = new Vector3(0, 1.5f, 6);
+        L.camera.transform.SetParent(L.cameraController.camTarget);     // turns with the rig, as the scene's aimed camera does
         L.cameraController.camCollisionLayers = Physics.DefaultRaycastLayers & ~(1 << PlayerLayer);
         L.cameraController.cam = L.camera.transform;
         L.cameraController.fpsController = L.controller;
-        L.cameraController.maxCamDistance = 8f;
+        L.cameraController.maxCamDistance = 1f;
         L.cameraController.camRotSpeed = 1f;
         L.cameraController.camCenterSpeed = 0.5f;
         L.cameraController.followSpeed = 5f;

@@ -13,9 +13,9 @@ public class CameraTests : Scene
         Boot(3);
         var cc = L.cameraController;
         var rig = cc.transform;
-        Input.SetAxis("Mouse X", 2f);                             // mouse turns: yaw += delta x camRotSpeed
-        Engine.RunFrames(1);
-        Assert.Equal(182f, rig.eulerAngles.y, 2);
+        Input.SetAxis("Mouse X", 0.3f);                           // slow mouse turns too: yaw += delta x camRotSpeed
+        Engine.RunFrames(10);
+        Assert.Equal(183f, rig.eulerAngles.y, 2);
         Input.SetAxis("Mouse X", 0f);
         Input.SetAxis("Mouse Y", 100f);                           // pitch clamps
         Engine.RunFrames(1);
@@ -29,7 +29,7 @@ public class CameraTests : Scene
         InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 1f);
         Engine.RunFrames(1);
         InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 0f);
-        Assert.Equal(182f + 1f * 100f * 0.02f * 2f, cc.currentAngles.x, 2);
+        Assert.Equal(183f + 1f * 100f * 0.02f * 2f, cc.currentAngles.x, 2);
 
         float yaw = cc.currentAngles.x;                           // no input: drift toward the player's screen side
         L.player.transform.position = new Vector3(4, 0, 0);       // right of the camera's view
@@ -102,10 +102,10 @@ public class CameraHelperTests : Scene
         oot.transform.position = new Vector3(0, 2, -20);          // far: jumps behind
         Engine.RunFrames(1);
         Near(new Vector3(0, 2, -4), oot.transform.position);
-        InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 1f);   // the stick orbits
+        InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 0.4f); // the stick orbits, partly tilted too
         Engine.RunFrames(10);
         InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 0f);
-        Assert.True(oot.transform.position.x < -0.5f);
+        Assert.True(oot.transform.position.x < -0.4f);
         Assert.Equal(4f, Vector3.Distance(oot.transform.position, L.player.transform.position), 1);
 
         var mgr = new GameObject("Camera Manager").AddComponent<CameraManager>();

@@ -44,6 +44,7 @@ public class GunTests : Scene
         Engine.RunFrames(2);                                       // the player is gone: a miss again
         Assert.Equal("EXT_Trigger2", eye.hissSource.events.Last());
         Assert.False(eye.particleSys.isPlaying);
+        L.cameraController.enabled = false;                        // the camera stays where it is put
         L.camera.transform.position = new Vector3(-5, 1, 12);      // the loop sits nearest the camera
         Engine.RunFrames(1);
         Near(new Vector3(-10, 1, 12), eye.beamLoop.position);

@@ -210,6 +210,7 @@ public class SoundTests : Scene
         river.pointStart = new GameObject("Start").transform;
         river.pointEnd = new GameObject("End").transform;
         river.pointEnd.position = new Vector3(10, 0, 0);
+        L.cameraController.enabled = false;                        // the camera stays where it is put
         L.camera.transform.position = new Vector3(15, 2, 0);
         Engine.RunFrames(1);
         Near(new Vector3(10, 0, 0), river.source.position);

@@ -84,7 +84,9 @@ public class PlayerTests : Scene
         Assert.True(L.playerAnimator.GetBool("Walking"));
         Assert.Equal(1f, L.playerAnimator.GetFloat("MoveInput"));
 
-        L.camera.transform.rotation = Quaternion.Euler(0, 90, 0);          // relative to the camera's yaw
+        Input.SetAxis("Mouse X", 9f);                                       // the rig turns 90°, and the camera with it
+        Engine.RunFrames(10);
+        Input.SetAxis("Mouse X", 0f);
         Press(KeyCode.W, 20);
         Assert.True(L.player.transform.position.x > p.x + 1f);
         Assert.Equal(1f, L.playerAnimator.GetFloat("RawInput"));

@@ -125,10 +125,10 @@ namespace InControl
         internal override float Read() => InputManager.ActiveDevice.GetControl(control);
     }
 
-    /// <summary>Shared state of actions: value this frame and last, pressed above the threshold.</summary>
+    /// <summary>Shared state of actions: value this frame and last, pressed above the threshold (any value by default).</summary>
     public abstract class OneAxisInputControl
     {
-        public float LowerDeadZone = 0f, StateThreshold = 0.5f;
+        public float LowerDeadZone = 0f, StateThreshold = 0f;
         float last;
         internal float current, raw;
         public float Value => current;

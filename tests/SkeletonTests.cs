@@ -66,6 +66,14 @@ public class SkeletonTests : Scene
         sp.ActivateSkellies();
         Assert.True(sk.gameObject.activeSelf);
 
+        var walker = new GameObject("Walker").AddComponent<NavMeshActions>();   // 6 m at 3 m/s, polled every frame as the graph does
+        walker.agent = walker.gameObject.AddComponent<NavMeshAgent>();
+        walker.agent.speed = 3;
+        walker.agent.SetDestination(new Vector3(0, 0, 6));
+        int arrivals = 0;
+        for (int i = 0; i < 120; i++) { Engine.RunFrames(1); if (walker.AtEndOfPath()) arrivals++; }
+        Assert.Equal(1, arrivals);                                 // one answer for one arrival
+
         var nav = sk.gameObject.AddComponent<NavMeshActions>();
         nav.agent = sk.agent;
         Vector3 onMesh = nav.FindPointOnNavMesh(new Vector3(3, 5, 3));

@@ -31,8 +31,5 @@ public static class ES3
         return all.TryGetValue(key, out var v) ? v.Deserialize<T>() : defaultValue;
     }
 
-    public static bool KeyExists(string key) => Read().ContainsKey(key);
-    public static bool FileExists() => File.Exists(FilePath);
-    public static void DeleteKey(string key) { var all = Read(); if (all.Remove(key)) File.WriteAllText(FilePath, JsonSerializer.Serialize(all)); }
     public static void DeleteFile() { if (File.Exists(FilePath)) File.Delete(FilePath); }
 }

@@ -19,7 +19,6 @@ namespace Steamworks
         public static int storeCalls { get; private set; }
         public static bool GetAchievement(string name, out bool isAchieved) { isAchieved = SteamManager.Initialized && achieved.Contains(name); return SteamManager.Initialized; }
         public static bool SetAchievement(string name) { if (!SteamManager.Initialized) return false; achieved.Add(name); return true; }
-        public static bool ClearAchievement(string name) => SteamManager.Initialized && achieved.Remove(name);
         public static bool StoreStats() { if (!SteamManager.Initialized) return false; storeCalls++; return true; }
         internal static void ResetForTest() { achieved.Clear(); storeCalls = 0; }
     }

@@ -171,7 +171,8 @@ namespace UnityEngine.AI
             while (step > 0 && hasPath)
             {
                 Vector3 to = current.points[corner] - transform.position;
-                if (to.magnitude <= step) { transform.position = current.points[corner]; step -= to.magnitude; corner++; }
+                // a step that reaches the corner but for float error (0.1 mm) lands on it, so the path ends that frame
+                if (to.magnitude <= step + 1e-4f) { transform.position = current.points[corner]; step -= to.magnitude; corner++; }
                 else
                 {
                     transform.position += to.normalized * step;

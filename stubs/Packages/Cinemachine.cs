@@ -26,9 +26,6 @@ namespace Cinemachine
 
     public class CinemachineMixingCamera : CinemachineVirtualCameraBase
     {
-        public float m_Weight0 = 0.5f, m_Weight1 = 0.5f, m_Weight2, m_Weight3;
-        public float GetWeight(int i) => i == 0 ? m_Weight0 : i == 1 ? m_Weight1 : i == 2 ? m_Weight2 : m_Weight3;
-        public void SetWeight(int i, float w) { if (i == 0) m_Weight0 = w; else if (i == 1) m_Weight1 = w; else if (i == 2) m_Weight2 = w; else m_Weight3 = w; }
     }
 
     public abstract class CinemachineComponentBase : MonoBehaviour
@@ -39,11 +36,10 @@ namespace Cinemachine
     public class CinemachineTrackedDolly : CinemachineComponentBase
     {
         [System.Serializable]
-        public struct AutoDolly { public bool m_Enabled; public float m_PositionOffset; }
+        public struct AutoDolly { public bool m_Enabled; }
         public float m_PathPosition;
         public AutoDolly m_AutoDolly;
         public override CinemachineCore.Stage Stage => CinemachineCore.Stage.Body;
     }
 
-    public class CinemachineBrain : MonoBehaviour { }
 }

@@ -6,11 +6,10 @@ using UnityEngine;
 
 namespace UnityEngine.Rendering
 {
-    public class VolumeParameter<T> { public T value; public bool overrideState; public VolumeParameter(T v = default) { value = v; } }
+    public class VolumeParameter<T> { public T value; public VolumeParameter(T v = default) { value = v; } }
     public class BoolParameter : VolumeParameter<bool> { public BoolParameter(bool v = false) : base(v) { } }
     public class IntParameter : VolumeParameter<int> { public IntParameter(int v = 0) : base(v) { } }
     public class FloatParameter : VolumeParameter<float> { public FloatParameter(float v = 0) : base(v) { } }
-    public class ClampedFloatParameter : VolumeParameter<float> { public ClampedFloatParameter(float v, float min, float max) : base(v) { } }
     public class VolumeComponent : ScriptableObject { public bool active = true; }
     public class VolumeProfile : ScriptableObject
     {
@@ -20,7 +19,6 @@ namespace UnityEngine.Rendering
     }
     public class Volume : MonoBehaviour
     {
-        public bool isGlobal = true;
         public float weight = 1f, priority;
         public VolumeProfile sharedProfile;
         public VolumeProfile profile { get { if (sharedProfile == null) sharedProfile = ScriptableObject.CreateInstance<VolumeProfile>(); return sharedProfile; } set => sharedProfile = value; }

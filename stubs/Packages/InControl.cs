@@ -128,16 +128,14 @@ namespace InControl
     /// <summary>Shared state of actions: value this frame and last, pressed above the threshold (any value by default).</summary>
     public abstract class OneAxisInputControl
     {
-        public float LowerDeadZone = 0f, StateThreshold = 0f;
+        public float StateThreshold = 0f;
         float last;
         internal float current, raw;
         public float Value => current;
         public float RawValue => raw;
-        public float LastValue => last;
         public bool IsPressed => Mathf.Abs(current) > StateThreshold;
         public bool WasPressed => IsPressed && !(Mathf.Abs(last) > StateThreshold);
         public bool WasReleased => !IsPressed && Mathf.Abs(last) > StateThreshold;
-        public bool HasChanged => current != last;
         internal void Commit(float v, float r, bool fresh = false) { last = fresh ? 0f : current; current = v; raw = r; }
         public static implicit operator bool(OneAxisInputControl c) => c.IsPressed;
         public static implicit operator float(OneAxisInputControl c) => c.Value;
@@ -155,7 +153,6 @@ namespace InControl
         public void AddDefaultBinding(Mouse control) => bindings.Add(new MouseBindingSource(control));
         public void AddDefaultBinding(InputControlType control) => bindings.Add(new DeviceBindingSource(control));
         public void AddDefaultBinding(BindingSource b) => bindings.Add(b);
-        public void ClearBindings() => bindings.Clear();
         internal float Read() { float v = 0; foreach (var b in bindings) v = Mathf.Max(v, b.Read()); return v; }
         internal bool Down() => bindings.Any(b => b.Down());
     }

@@ -9,8 +9,6 @@ namespace HutongGames.PlayMaker
     public class NamedVariable { public string Name; }
     public class FsmBool : NamedVariable { public bool Value; }
     public class FsmFloat : NamedVariable { public float Value; }
-    public class FsmInt : NamedVariable { public int Value; }
-    public class FsmString : NamedVariable { public string Value = ""; }
     public class FsmVector3 : NamedVariable { public Vector3 Value; }
     public class FsmGameObject : NamedVariable { public GameObject Value; }
 
@@ -25,21 +23,14 @@ namespace HutongGames.PlayMaker
         }
         public FsmBool FindFsmBool(string name) => Get<FsmBool>(name);
         public FsmFloat FindFsmFloat(string name) => Get<FsmFloat>(name);
-        public FsmInt FindFsmInt(string name) => Get<FsmInt>(name);
-        public FsmString FindFsmString(string name) => Get<FsmString>(name);
-        public FsmVector3 FindFsmVector3(string name) => Get<FsmVector3>(name);
         public FsmGameObject FindFsmGameObject(string name) => Get<FsmGameObject>(name);
-        public FsmBool GetFsmBool(string name) => Get<FsmBool>(name);
         public FsmFloat GetFsmFloat(string name) => Get<FsmFloat>(name);
-        public FsmInt GetFsmInt(string name) => Get<FsmInt>(name);
         public FsmVector3 GetFsmVector3(string name) => Get<FsmVector3>(name);
-        public FsmGameObject GetFsmGameObject(string name) => Get<FsmGameObject>(name);
     }
 }
 
 public class PlayMakerFSM : MonoBehaviour
 {
-    public string FsmName = "FSM";
     readonly HutongGames.PlayMaker.FsmVariables variables = new HutongGames.PlayMaker.FsmVariables();
     public HutongGames.PlayMaker.FsmVariables FsmVariables => variables;
     /// <summary>Set by the host, as the missing graph would be.</summary>

@@ -8,12 +8,10 @@ namespace TMPro
     public class TMP_Text : MaskableGraphic
     {
         public string text = "";
-        public float fontSize = 36f;
         public void SetText(string s) => text = s;
         public void SetText(string format, float arg0) => text = format.Replace("{0}", arg0.ToString());
     }
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 
     public class TMP_Dropdown : Selectable
     {
@@ -26,7 +24,5 @@ namespace TMPro
         public void ClearOptions() { options.Clear(); v = 0; }
         public void AddOptions(List<string> names) { foreach (var n in names) options.Add(new OptionData(n)); }
         public void AddOptions(List<OptionData> opts) => options.AddRange(opts);
-        public void SetValueWithoutNotify(int n) => v = n;
-        public void RefreshShownValue() { }
     }
 }

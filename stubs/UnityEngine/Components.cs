@@ -11,23 +11,19 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; internal set; } = 1f;
-        public int samples => (int)(length * frequency);
         public int frequency { get; internal set; } = 44100;
         public int channels { get; internal set; } = 1;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, length = (float)lengthSamples / frequency, frequency = frequency, channels = channels };
     }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
     /// <summary>Keeps clip, volume and pitch; isPlaying from Play until the clip's length has passed (pitch-scaled) or Stop.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f, panStereo, dopplerLevel = 1f, spread, reverbZoneMix = 1f;
-        public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerPause;
+        public float volume = 1f, pitch = 1f, maxDistance = 500f;
+        public bool loop, playOnAwake = true;
         public int priority = 128;
-        public AudioRolloffMode rolloffMode;
-        public Audio.AudioMixerGroup outputAudioMixerGroup;
         public float time;
         float startedAt = float.NegativeInfinity;
         bool playing;
@@ -50,20 +46,15 @@ namespace UnityEngine
             played.Add((clip, volume, pitch, transform.position, false));
         }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale) => played.Add((c, volume * volumeScale, pitch, transform.position, true));
         public void Stop() { playing = false; }
         public void Pause() { playing = false; }
-        public void UnPause() { playing = true; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p, float v = 1f) => AudioListener.atPoint.Add((c, p, v));
     }
 
     public class AudioListener : Behaviour
     {
         public static float volume = 1f;
-        public static bool pause;
-        internal static readonly List<(AudioClip, Vector3, float)> atPoint = new List<(AudioClip, Vector3, float)>();
     }
 
     public class AnimatorStateInfo
@@ -74,18 +65,13 @@ namespace UnityEngine
         public float length => 1f;
     }
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
-    public class RuntimeAnimatorController : Object { }
 
     /// <summary>States change only through Play/CrossFade calls or the host; parameters and IK values are kept.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly Dictionary<string, float> stateTimes = new Dictionary<string, float>();
         readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
         public float speed = 1f;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
-        public Avatar avatar;
         /// <summary>(host) The current state of layer 0.</summary>
         public string currentState = "";
         float stateTime;
@@ -103,8 +89,6 @@ namespace UnityEngine
         public void SetFloat(string n, float v) => parameters[n] = v;
         public void SetFloat(string n, float v, float damp, float dt) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string n, int v) => parameters[n] = v;
-        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
         public void SetTrigger(string n) => parameters[n] = "trigger";
         public void ResetTrigger(string n) => parameters.Remove(n);
         /// <summary>(host) Whether a trigger is set and not yet reset.</summary>
@@ -112,9 +96,7 @@ namespace UnityEngine
         public void SetIKPosition(AvatarIKGoal g, Vector3 p) { var v = IK(g); ik[g] = (p, v.rot, v.pw, v.rw); }
         public void SetIKRotation(AvatarIKGoal g, Quaternion r) { var v = IK(g); ik[g] = (v.pos, r, v.pw, v.rw); }
         public void SetIKPositionWeight(AvatarIKGoal g, float w) { var v = IK(g); ik[g] = (v.pos, v.rot, w, v.rw); }
-        public void SetIKRotationWeight(AvatarIKGoal g, float w) { var v = IK(g); ik[g] = (v.pos, v.rot, v.pw, w); }
         public (Vector3 pos, Quaternion rot, float pw, float rw) IK(AvatarIKGoal g) => ik.TryGetValue(g, out var v) ? v : (Vector3.zero, Quaternion.identity, 0f, 0f);
-        public Vector3 GetIKPosition(AvatarIKGoal g) => IK(g).pos;
         public void SetLookAtPosition(Vector3 p) => lookAtPosition = p;
         public void SetLookAtWeight(float w, float body = 0f, float head = 1f, float eyes = 0f, float clamp = 0.5f) => lookAtWeight = w;
         internal static void Advance()
@@ -127,69 +109,43 @@ namespace UnityEngine
             }
         }
     }
-    public class Avatar : Object { }
 
     public class Texture : Object
     {
         public int width = 1, height = 1;
-        public TextureWrapMode wrapMode;
-        public FilterMode filterMode;
     }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public class Texture2D : Texture
     {
         public Texture2D(int w, int h) { width = w; height = h; }
         public Texture2D() { }
     }
-    public class Cubemap : Texture { }
     public class Sprite : Object { public Texture2D texture; }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => MaterialPropertyBlock.Id(name);
-    }
 
     /// <summary>Named colour, float, vector and texture properties, with offsets and scales per texture.</summary>
     public class Material : Object
     {
         internal readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader;
-        public int renderQueue;
-        public Material(Shader s) { shader = s; }
-        public Material(Material m) { shader = m.shader; foreach (var kv in m.props) props[kv.Key] = kv.Value; name = m.name; }
+        public Material(Material m) { foreach (var kv in m.props) props[kv.Key] = kv.Value; name = m.name; }
         public Material() { }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
-        public bool HasProperty(string n) => props.ContainsKey(n);
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => Get(n, Color.white);
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => Get(n, 0f);
-        public void SetInt(string n, int f) => props[n] = (float)f;
         public void SetVector(string n, Vector4 v) => props[n] = v;
         public Vector4 GetVector(string n) => Get(n, Vector4.zero);
         public void SetTexture(string n, Texture t) => props[n] = t;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetTextureOffset(string n, Vector2 o) => props[n + "_ST.offset"] = o;
         public Vector2 GetTextureOffset(string n) => Get(n + "_ST.offset", Vector2.zero);
-        public void SetTextureScale(string n, Vector2 s) => props[n + "_ST.scale"] = s;
-        public Vector2 GetTextureScale(string n) => Get(n + "_ST.scale", Vector2.one);
-        public void EnableKeyword(string k) => props["keyword." + k] = true;
-        public void DisableKeyword(string k) => props.Remove("keyword." + k);
     }
 
     public class MaterialPropertyBlock
     {
-        static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
-        internal static int Id(string n) { if (!ids.TryGetValue(n, out int i)) ids[n] = i = ids.Count + 1; return i; }
         internal readonly Dictionary<string, object> props = new Dictionary<string, object>();
         T Get<T>(string n, T d) => props.TryGetValue(n, out var v) && v is T t ? t : d;
-        public bool isEmpty => props.Count == 0;
         public void Clear() => props.Clear();
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => Get(n, Color.clear);
@@ -203,7 +159,6 @@ namespace UnityEngine
         internal void CopyFrom(MaterialPropertyBlock o) { props.Clear(); foreach (var kv in o.props) props[kv.Key] = kv.Value; }
     }
 
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
     /// <summary>material and materials give this renderer's own copies; property blocks are kept whole and per material index.</summary>
     public class Renderer : Component
     {
@@ -213,10 +168,6 @@ namespace UnityEngine
         bool instanced;
         readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
         readonly Dictionary<int, MaterialPropertyBlock> indexed = new Dictionary<int, MaterialPropertyBlock>();
-        public bool isVisible => rendererEnabled && gameObject.activeInHierarchy;
-        public Rendering.ShadowCastingMode shadowCastingMode;
-        public bool receiveShadows = true;
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
         public Material sharedMaterial
         {
             get => sharedMaterials.Length > 0 ? sharedMaterials[0] : null;
@@ -238,28 +189,19 @@ namespace UnityEngine
             get { Instance(); return (Material[])sharedMaterials.Clone(); }
             set { sharedMaterials = (Material[])value.Clone(); instanced = true; }
         }
-        public bool HasPropertyBlock() => !block.isEmpty;
         public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(block);
         public void SetPropertyBlock(MaterialPropertyBlock src) { if (src == null) block.Clear(); else block.CopyFrom(src); }
         public void GetPropertyBlock(MaterialPropertyBlock dest, int index) { if (indexed.TryGetValue(index, out var b)) dest.CopyFrom(b); else dest.Clear(); }
         public void SetPropertyBlock(MaterialPropertyBlock src, int index) => indexed[index] = src.Copy();
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; public Transform rootBone; public Transform[] bones = new Transform[0]; }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; public bool flipX, flipY; }
+    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 
     public class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
-        public int[] triangles = new int[0];
         public Color[] colors = new Color[0];
-        public Bounds bounds;
-        public int vertexCount => vertices.Length;
-        public void RecalculateBounds() { }
-        public void RecalculateNormals() { }
-        internal Mesh Copy() => new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), normals = (Vector3[])normals.Clone(), uv = (Vector2[])uv.Clone(), triangles = (int[])triangles.Clone(), colors = (Color[])colors.Clone() };
+        internal Mesh Copy() => new Mesh { name = name, vertices = (Vector3[])vertices.Clone(), colors = (Color[])colors.Clone() };
     }
 
     public class MeshFilter : Component
@@ -275,33 +217,23 @@ namespace UnityEngine
     }
 
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f, bounceIntensity = 1f;
+        public float intensity = 1f, range = 10f;
         public LightType type = LightType.Point;
-        public LightShadows shadows;
-        public int cullingMask = -1;
     }
 
-    public enum LineAlignment { View, TransformZ }
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public bool useWorldSpace = true, loop;
-        public float startWidth = 1f, endWidth = 1f, widthMultiplier = 1f;
-        public Color startColor = Color.white, endColor = Color.white;
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
+        public bool loop;
+        public float startWidth = 1f, endWidth = 1f;
         public void SetPosition(int i, Vector3 p) => points[i] = p;
         public Vector3 GetPosition(int i) => points[i];
-        public void SetPositions(Vector3[] ps) { points = (Vector3[])ps.Clone(); }
         public int GetPositions(Vector3[] into) { Array.Copy(points, into, Mathf.Min(points.Length, into.Length)); return points.Length; }
     }
-    public class TrailRenderer : Renderer { public float time = 5f; public bool emitting = true; public void Clear() { } }
 
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
     /// <summary>Particles are counted, not drawn: Play, Stop, isPlaying, every Emit with its parameters, colour over lifetime.</summary>
     public class ParticleSystem : Component
     {
@@ -315,16 +247,13 @@ namespace UnityEngine
         readonly EmissionModule emissionModule = new EmissionModule();
         void Awake() { if (playOnAwake) { playing = true; } }
         public bool isPlaying => playing;
-        public bool isEmitting => playing;
         public bool isStopped => !playing;
-        public int particleCount => emitted.Sum(e => e.count);
         public MainModule main => mainModule;
         public ColorOverLifetimeModule colorOverLifetime => colorModule;
         public EmissionModule emission => emissionModule;
         public void Play() => Play(true);
         public void Play(bool withChildren) { playing = true; playCount++; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) if (p != this) { p.playing = true; p.playCount++; } }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren, ParticleSystemStopBehavior b = ParticleSystemStopBehavior.StopEmitting) { playing = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = false; }
+        public void Stop() { playing = false; foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = false; }
         public void Pause() => playing = false;
         public void Clear() => emitted.Clear();
         public void Emit(int count) => emitted.Add((new EmitParams(), count));
@@ -336,19 +265,15 @@ namespace UnityEngine
             public Vector3 velocity { get; set; }
             public float startSize { get; set; }
             public float startLifetime { get; set; }
-            public Color32 startColor { get; set; }
-            public bool applyShapeToPosition { get; set; }
         }
         public class MainModule
         {
-            public MinMaxCurve startSize = new MinMaxCurve(1f), startLifetime = new MinMaxCurve(5f), startSpeed = new MinMaxCurve(5f);
-            public MinMaxGradient startColor = new MinMaxGradient(Color.white);
-            public float duration = 5f, simulationSpeed = 1f;
+            public MinMaxCurve startSize = new MinMaxCurve(1f), startLifetime = new MinMaxCurve(5f);
+            public float duration = 5f;
             public bool loop = true;
-            public ParticleSystemSimulationSpace simulationSpace;
         }
         public class ColorOverLifetimeModule { public bool enabled; public MinMaxGradient color = new MinMaxGradient(new Gradient()); }
-        public class EmissionModule { public bool enabled = true; public MinMaxCurve rateOverTime = new MinMaxCurve(10f); }
+        public class EmissionModule { public bool enabled = true; }
         public struct MinMaxCurve
         {
             public float constant;
@@ -393,33 +318,17 @@ namespace UnityEngine
     public class Terrain : Behaviour
     {
         public TerrainData terrainData;
-        public static Terrain activeTerrain => Engine.components.OfType<Terrain>().FirstOrDefault(t => t.isActiveAndEnabled);
-        public float SampleHeight(Vector3 p) => transform.position.y;
-    }
-
-    public class RectTransform : Transform
-    {
-        public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        public bool interactable = true;
     }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public class Canvas : Behaviour { public RenderMode renderMode; public Camera worldCamera; public int sortingOrder; }
-}
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixerGroup : Object { public AudioMixer audioMixer; }
     /// <summary>Exposed float parameters by name; TransitionTo records the snapshot.</summary>
     public class AudioMixer : Object
     {
@@ -429,7 +338,6 @@ namespace UnityEngine.Audio
         public void Expose(string name, float value) => exposed[name] = value;
         public bool SetFloat(string name, float value) { if (!exposed.ContainsKey(name)) return false; exposed[name] = value; return true; }
         public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => exposed.ContainsKey(name);
         public AudioMixerSnapshot FindSnapshot(string name) => new AudioMixerSnapshot { name = name, audioMixer = this };
     }
     public class AudioMixerSnapshot : Object

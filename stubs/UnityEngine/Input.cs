@@ -17,35 +17,29 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
     }
 
-    /// <summary>Keys, axes and mouse that the host sets; GetKeyDown/Up last the one frame after a change.</summary>
+    /// <summary>Keys, axes and mouse that the host sets; GetKeyDown lasts the one frame after a change.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), last = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         /// <summary>(host) Holds or releases a key (mouse buttons are Mouse0..2); released and held again between two frames is a new press.</summary>
         public static void SetKey(KeyCode k, bool pressed) { if (pressed) held.Add(k); else if (held.Remove(k)) released.Add(k); }
         /// <summary>(host) Sets an axis such as "Mouse X".</summary>
         public static void SetAxis(string name, float value) => axes[name] = value;
         /// <summary>(host) Releases every key and zeroes the axes.</summary>
-        public static void ReleaseAll() { held.Clear(); axes.Clear(); }
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (var k in held) if (!last.Contains(k) || released.Contains(k)) down.Add(k);
             released.Clear();
-            foreach (var k in last) if (!held.Contains(k)) up.Add(k);
             last.Clear(); last.UnionWith(held);
         }
-        internal static void Reset() { held.Clear(); released.Clear(); last.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); released.Clear(); last.Clear(); down.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
         public static bool GetKey(KeyCode k) => last.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetKey(string name) => GetKey(Parse(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
         static KeyCode Parse(string name)
         {
             if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
@@ -68,10 +62,8 @@ namespace UnityEngine
         }
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
         static float Pair(KeyCode neg1, KeyCode neg2, KeyCode pos1, KeyCode pos2) =>
             (GetKey(pos1) || GetKey(pos2) ? 1f : 0f) - (GetKey(neg1) || GetKey(neg2) ? 1f : 0f);
-        public static float GetAxisRaw(string name) => GetAxis(name);
         public static float GetAxis(string name)
         {
             if (name == "Horizontal") return Pair(KeyCode.A, KeyCode.LeftArrow, KeyCode.D, KeyCode.RightArrow) + Get(name);
@@ -79,7 +71,6 @@ namespace UnityEngine
             return Get(name);
         }
         static float Get(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
-        public static bool GetButton(string name) => GetAxis(name) != 0;
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -96,7 +87,6 @@ namespace UnityEngine
         public static int width = 1920, height = 1080;
         public static bool fullScreen = true;
         public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
         public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
     }
@@ -109,15 +99,9 @@ namespace UnityEngine
         public static event Action quitting;
         /// <summary>(host) Can be pointed at a folder.</summary>
         public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-persistent");
-        public static string dataPath => System.IO.Directory.GetCurrentDirectory();
-        public static string streamingAssetsPath => System.IO.Path.Combine(dataPath, "StreamingAssets");
         public static bool isPlaying => true;
-        public static bool isEditor => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static int targetFrameRate = -1;
-        public static string version => "1.0";
         public static void Quit() { quitCalls++; quitting?.Invoke(); }
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         internal static void Reset() { quitCalls = 0; }
     }
 
@@ -137,13 +121,10 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
         public static void LogException(Exception e, Object context) => Write(LogType.Exception, e);
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -160,27 +141,16 @@ namespace UnityEngine
         public static Color color;
         public static void DrawLine(Vector3 a, Vector3 b) { }
         public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawSphere(Vector3 c, float r) { }
         public static void DrawWireSphere(Vector3 c, float r) { }
         public static void DrawCube(Vector3 c, Vector3 s) { }
-        public static void DrawWireCube(Vector3 c, Vector3 s) { }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     /// <summary>A perspective camera; main is the enabled camera tagged MainCamera.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public Color backgroundColor;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public int cullingMask = -1;
-        public RenderTexture targetTexture;
+        public float fieldOfView = 60f, depth;
         public static Camera main => Engine.components.OfType<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
         public static Camera current => main;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
         public float aspect => (float)Screen.width / Screen.height;
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
@@ -190,15 +160,7 @@ namespace UnityEngine
             float nx = l.x * f / aspect / z, ny = l.y * f / z;
             return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, l.z);
         }
-        public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
-        public Ray ScreenPointToRay(Vector3 s)
-        {
-            float f = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            Vector3 d = new Vector3((s.x / Screen.width * 2f - 1f) * f * aspect, (s.y / Screen.height * 2f - 1f) * f, 1f);
-            return new Ray(transform.position, transform.TransformDirection(d));
-        }
     }
-    public class RenderTexture : Texture { }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
@@ -214,4 +176,4 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement { public static class SceneManager { } }
 namespace UnityEngine.Playables { public class PlayableDirector : Behaviour { } }
-namespace UnityEngine.Assertions { public static class Assert { public static void IsTrue(bool c) { if (!c) Debug.LogError("Assertion failed"); } } }
+namespace UnityEngine.Assertions { public static class Assert { } }

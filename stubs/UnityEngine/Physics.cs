@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
     [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
@@ -22,8 +20,6 @@ namespace UnityEngine
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
         public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-        public bool Intersects(Bounds b) => min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
-        public void Encapsulate(Vector3 p) { Vector3 mn = Vector3.Min(min, p), mx = Vector3.Max(max, p); center = (mn + mx) * 0.5f; extents = (mx - mn) * 0.5f; }
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
     }
 
@@ -35,7 +31,6 @@ namespace UnityEngine
         public bool enabled { get => colliderEnabled; set => colliderEnabled = value; }
         public bool isTrigger;
         public PhysicMaterial material, sharedMaterial;
-        public float contactOffset = 0.01f;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Live => colliderEnabled && !destroyed && gameObject.activeInHierarchy;
         public Bounds bounds { get { WorldBox(out var c, out var he); return new Bounds(c, he * 2f); } }
@@ -51,7 +46,6 @@ namespace UnityEngine
         internal virtual bool Cast(Vector3 o, Vector3 d, float r, out float t, out Vector3 n) { Proxy(out var a, out var b, out float rr); return Shapes.RayCapsule(o, d, a, b, rr + r, out t, out n); }
         /// <summary>A segment and radius that stand for the shape when it moves.</summary>
         internal abstract void Proxy(out Vector3 a, out Vector3 b, out float r);
-        public Vector3 ClosestPointOnBounds(Vector3 p) => bounds.ClosestPoint(p);
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
         {
             hit = default;
@@ -153,14 +147,12 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { public bool convex; public Mesh sharedMesh; }
-    public class TerrainCollider : BoxCollider { }
 
     public class CharacterController : Collider
     {
         public Vector3 center = Vector3.zero;
-        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance = 0.001f;
-        public bool detectCollisions = true, enableOverlapRecovery = true;
+        public float radius = 0.5f, height = 2f, slopeLimit = 45f, minMoveDistance = 0.001f;
+        public bool detectCollisions = true;
         public CollisionFlags collisionFlags { get; private set; }
         public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
         public Vector3 velocity { get; private set; }
@@ -214,7 +206,6 @@ namespace UnityEngine
             foreach (var h in hits) Messages.SendTo(gameObject, "OnControllerColliderHit", h);
             return flags;
         }
-        public bool SimpleMove(Vector3 speed) { Move((speed + Physics.gravity) * Time.deltaTime); return isGrounded; }
     }
 
     public class ControllerColliderHit
@@ -233,23 +224,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f;
+        public float mass = 1f, drag, angularDrag = 0.05f;
         public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
-        public Vector3 centerOfMass;
-        internal Vector3 force, torque;
+        internal Vector3 force;
         internal Vector3? movePosition;
-        internal Quaternion? moveRotation;
-        bool sleeping;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            sleeping = false;
             switch (mode)
             {
                 case ForceMode.Force: force += f / mass; break;
@@ -259,13 +243,6 @@ namespace UnityEngine
             }
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(f), mode);
-        public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) torque += mode == ForceMode.Force ? t / mass : t;
-            else angularVelocity += mode == ForceMode.Impulse ? t / mass : t;
-        }
         /// <summary>Pushes away from the explosion, weaker with distance out to radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
         {
@@ -277,10 +254,6 @@ namespace UnityEngine
             AddForce(dir * explosionForce * scale, mode);
         }
         public void MovePosition(Vector3 p) => movePosition = p;
-        public void MoveRotation(Quaternion r) => moveRotation = r;
-        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
         internal bool Dynamic => !isKinematic && !destroyed && gameObject.activeInHierarchy;
     }
 
@@ -290,7 +263,6 @@ namespace UnityEngine
         public Vector3 normal { get; internal set; }
         public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     public class Collision
@@ -301,8 +273,6 @@ namespace UnityEngine
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public Vector3 relativeVelocity { get; internal set; }
-        public Vector3 impulse { get; internal set; }
-        public int contactCount => contactList.Length;
         public ContactPoint[] contacts => contactList;
         public ContactPoint GetContact(int i) => contactList[i];
     }
@@ -315,8 +285,6 @@ namespace UnityEngine
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Vector2 textureCoord => Vector2.zero;
-        public int triangleIndex => -1;
     }
 
     internal static class Shapes
@@ -375,11 +343,8 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 4;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
-        public static bool autoSyncTransforms;
         static readonly HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
         static readonly HashSet<(Collider, Collider)> contactPairs = new HashSet<(Collider, Collider)>();
 
@@ -388,7 +353,6 @@ namespace UnityEngine
         static bool Hits(Collider c, int mask, QueryTriggerInteraction q) =>
             ((1 << c.gameObject.layer) & mask) != 0 && (!c.isTrigger || q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
 
-        public static void SyncTransforms() { }
 
         static bool Cast(Vector3 o, Vector3 dir, float radius, out RaycastHit hit, float max, int mask, QueryTriggerInteraction q)
         {
@@ -405,30 +369,13 @@ namespace UnityEngine
             }
             return best < float.MaxValue;
         }
-        static RaycastHit[] CastAll(Vector3 o, Vector3 dir, float radius, float max, int mask, QueryTriggerInteraction q)
-        {
-            var list = new List<RaycastHit>();
-            Vector3 d = dir.normalized;
-            foreach (var c in Live())
-                if (Hits(c, mask, q) && c.Cast(o, d, radius, out float t, out Vector3 n) && t <= max)
-                    list.Add(new RaycastHit { point = o + d * t, normal = n, distance = t, collider = c });
-            return list.ToArray();
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(origin, direction, 0, out _, maxDistance, layerMask, q);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(origin, direction, 0, out hitInfo, maxDistance, layerMask, q);
         public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(ray.origin, ray.direction, 0, out _, maxDistance, layerMask, q);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(ray.origin, ray.direction, 0, out hitInfo, maxDistance, layerMask, q);
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => CastAll(origin, direction, 0, maxDistance, layerMask, q);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(start, end - start, 0, out _, (end - start).magnitude, layerMask, q);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(start, end - start, 0, out hitInfo, (end - start).magnitude, layerMask, q);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(origin, direction, radius, out hitInfo, maxDistance, layerMask, q);
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(ray.origin, ray.direction, radius, out hitInfo, maxDistance, layerMask, q);
         public static bool SphereCast(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Cast(ray.origin, ray.direction, radius, out _, maxDistance, layerMask, q);
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => CastAll(origin, direction, radius, maxDistance, layerMask, q);
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            Live().Where(c => Hits(c, layerMask, q) && (c.ClosestPoint(position) - position).magnitude <= radius).ToArray();
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => OverlapSphere(position, radius, layerMask, q).Length > 0;
 
         /// <summary>How far a capsule (segment a-b, radius r) must move to leave col, with the contact normal and point.</summary>
         internal static bool Push(Vector3 a, Vector3 b, float r, Collider col, out Vector3 push, out Vector3 normal, out Vector3 point)
@@ -480,12 +427,10 @@ namespace UnityEngine
             foreach (var rb in Engine.components.OfType<Rigidbody>().Where(r => !r.destroyed && r.gameObject.activeInHierarchy).ToList())
             {
                 if (rb.movePosition.HasValue) { rb.transform.position = rb.movePosition.Value; rb.movePosition = null; }
-                if (rb.moveRotation.HasValue) { rb.transform.rotation = rb.moveRotation.Value; rb.moveRotation = null; }
-                if (rb.isKinematic || rb.IsSleeping()) { rb.force = rb.torque = Vector3.zero; continue; }
+                if (rb.isKinematic) { rb.force = Vector3.zero; continue; }
                 if (rb.useGravity) rb.velocity += gravity * dt;
                 rb.velocity += rb.force * dt;
-                rb.angularVelocity += rb.torque * dt;
-                rb.force = rb.torque = Vector3.zero;
+                rb.force = Vector3.zero;
                 rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
                 rb.angularVelocity *= Mathf.Clamp01(1f - rb.angularDrag * dt);
                 if ((rb.constraints & RigidbodyConstraints.FreezePositionX) != 0) rb.velocity.x = 0;

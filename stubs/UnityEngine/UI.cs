@@ -15,10 +15,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-        public int GetPersistentEventCount() => 0;
-        public void RemoveAllListeners() => listeners.Clear();
         /// <summary>(host) How many listeners are attached.</summary>
-        public int ListenerCount => listeners.Count;
         protected void Run(Action<Delegate> call) { foreach (var d in listeners.ToArray()) if (listeners.Contains(d)) call(d); }
     }
     [Serializable]
@@ -44,9 +41,7 @@ namespace UnityEngine.EventSystems
     /// <summary>Holds the selected object; current is the first enabled one in the scene.</summary>
     public class EventSystem : UIBehaviour
     {
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get; private set; }
-        public bool sendNavigationEvents = true;
         public static EventSystem current => Engine.components.OfType<EventSystem>().FirstOrDefault(e => e.isActiveAndEnabled);
         public void SetSelectedGameObject(GameObject g) => currentSelectedGameObject = g;
     }
@@ -57,35 +52,24 @@ namespace UnityEngine.UI
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
 
-    public class Graphic : UIBehaviour { public Transform rectTransform => transform; public Color color = Color.white; public Material material; public bool raycastTarget = true; }
+    public class Graphic : UIBehaviour { public Transform rectTransform => transform; public Color color = Color.white; public Material material; }
     public class MaskableGraphic : Graphic { }
     public class RawImage : MaskableGraphic { public Texture texture; public Rect uvRect = new Rect(0, 0, 1, 1); }
-    public class Image : MaskableGraphic { public Sprite sprite; public float fillAmount = 1f; }
-    public class Text : MaskableGraphic { public string text = ""; public int fontSize = 14; }
+    public class Text : MaskableGraphic { public string text = ""; }
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
         public void Select() { var es = EventSystem.current; if (es != null) es.SetSelectedGameObject(gameObject); }
     }
-    public class Button : Selectable { [Serializable] public class ButtonClickedEvent : UnityEvent { } public ButtonClickedEvent onClick = new ButtonClickedEvent(); }
     public class Slider : Selectable
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public float minValue, maxValue = 1f;
         float v;
-        public bool wholeNumbers;
         public SliderEvent onValueChanged = new SliderEvent();
         public float value { get => v; set { float n = Mathf.Clamp(value, minValue, maxValue); if (n == v) return; v = n; onValueChanged.Invoke(v); } }
-        public void SetValueWithoutNotify(float n) => v = Mathf.Clamp(n, minValue, maxValue);
     }
-    public class Toggle : Selectable
-    {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-        bool on;
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
-        public void SetIsOnWithoutNotify(bool v) => on = v;
-    }
+    public class Toggle : Selectable { }
 }
 
 namespace UnityEngine.AI
@@ -106,13 +90,11 @@ namespace UnityEngine.AI
         /// <summary>A copy of the corners, as Unity gives it.</summary>
         public Vector3[] corners => (Vector3[])points.Clone();
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-        public void ClearCorners() => points = new Vector3[0];
     }
 
-    /// <summary>The walkable surface is the top of every solid box, mesh or terrain collider.</summary>
+    /// <summary>The walkable surface is the top of every solid box collider.</summary>
     public static class NavMesh
     {
-        public const int AllAreas = -1;
         public static bool SamplePosition(Vector3 source, out NavMeshHit hit, float maxDistance, int areaMask)
         {
             hit = default;
@@ -140,12 +122,10 @@ namespace UnityEngine.AI
     {
         NavMeshPath current = new NavMeshPath();
         int corner;
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, baseOffset, radius = 0.5f, height = 2f;
-        public bool isStopped, updatePosition = true, updateRotation = true, autoBraking = true;
+        public float speed = 3.5f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f;
+        public bool isStopped, updateRotation = true;
         public Vector3 velocity { get; set; }
         public bool hasPath => current.points.Length > 0 && corner < current.points.Length;
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public Vector3 destination { get => current.points.Length > 0 ? current.points[current.points.Length - 1] : transform.position; set => SetDestination(value); }
         public NavMeshPath path { get { var p = new NavMeshPath { points = current.points, status = current.status }; return p; } set => SetPath(value); }
         public float remainingDistance

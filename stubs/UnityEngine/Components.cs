@@ -70,7 +70,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
+        readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float)>();
         public float speed = 1f;
         /// <summary>(host) The current state of layer 0.</summary>
         public string currentState = "";
@@ -93,10 +93,10 @@ namespace UnityEngine
         public void ResetTrigger(string n) => parameters.Remove(n);
         /// <summary>(host) Whether a trigger is set and not yet reset.</summary>
         public bool IsTriggerSet(string n) => parameters.TryGetValue(n, out var v) && (v as string) == "trigger";
-        public void SetIKPosition(AvatarIKGoal g, Vector3 p) { var v = IK(g); ik[g] = (p, v.rot, v.pw, v.rw); }
-        public void SetIKRotation(AvatarIKGoal g, Quaternion r) { var v = IK(g); ik[g] = (v.pos, r, v.pw, v.rw); }
-        public void SetIKPositionWeight(AvatarIKGoal g, float w) { var v = IK(g); ik[g] = (v.pos, v.rot, w, v.rw); }
-        public (Vector3 pos, Quaternion rot, float pw, float rw) IK(AvatarIKGoal g) => ik.TryGetValue(g, out var v) ? v : (Vector3.zero, Quaternion.identity, 0f, 0f);
+        public void SetIKPosition(AvatarIKGoal g, Vector3 p) { var v = IK(g); ik[g] = (p, v.rot, v.pw); }
+        public void SetIKRotation(AvatarIKGoal g, Quaternion r) { var v = IK(g); ik[g] = (v.pos, r, v.pw); }
+        public void SetIKPositionWeight(AvatarIKGoal g, float w) { var v = IK(g); ik[g] = (v.pos, v.rot, w); }
+        public (Vector3 pos, Quaternion rot, float pw) IK(AvatarIKGoal g) => ik.TryGetValue(g, out var v) ? v : (Vector3.zero, Quaternion.identity, 0f);
         public void SetLookAtPosition(Vector3 p) => lookAtPosition = p;
         public void SetLookAtWeight(float w, float body = 0f, float head = 1f, float eyes = 0f, float clamp = 0.5f) => lookAtWeight = w;
         internal static void Advance()

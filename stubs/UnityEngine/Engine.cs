@@ -17,7 +17,7 @@ namespace UnityEngine
         static long seq;
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<(Object obj, float at)> timedDestroys = new List<(Object, float)>();
-        static readonly List<(MonoBehaviour mb, string name, float at, float rate)> invokes = new List<(MonoBehaviour, string, float, float)>();
+        static readonly List<(MonoBehaviour mb, string name, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<Action> earlyUpdate = new List<Action>();
         internal static readonly List<Action> resets = new List<Action>();
         /// <summary>(host) Game time that one frame advances.</summary>
@@ -124,7 +124,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) { Coroutines.StopAll(mb); invokes.RemoveAll(i => i.mb == mb); }
         }
 
-        internal static void Invoke(MonoBehaviour mb, string name, float delay, float rate) => invokes.Add((mb, name, Time.time + delay, rate));
+        internal static void Invoke(MonoBehaviour mb, string name, float delay) => invokes.Add((mb, name, Time.time + delay));
         internal static void CancelInvoke(MonoBehaviour mb, string name) => invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name));
         internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == mb && i.name == name);
 
@@ -173,7 +173,6 @@ namespace UnityEngine
             {
                 if (inv.at > Time.time + 1e-5f || !invokes.Contains(inv)) continue;
                 invokes.Remove(inv);
-                if (inv.rate >= 0) invokes.Add((inv.mb, inv.name, inv.at + Mathf.Max(inv.rate, 1e-4f), inv.rate));
                 if (!inv.mb.destroyed) Messages.Call(inv.mb, inv.name);
             }
             Coroutines.Resume(Coroutines.Phase.Update);

@@ -211,7 +211,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine c) => Coroutines.Stop(this, c);
         public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, methodName);
-        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public void CancelInvoke() => Engine.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
         public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);

@@ -196,7 +196,7 @@ namespace UnityEngine
                         moved = true;
                         flags |= n.y > 0.5f && motion.y <= 0 ? CollisionFlags.Below : n.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
                         if (!hits.Any(h => h.collider == col))
-                            hits.Add(new ControllerColliderHit { controller = this, collider = col, point = point, normal = n, moveDirection = motion.normalized, moveLength = motion.magnitude });
+                            hits.Add(new ControllerColliderHit { collider = col, point = point });
                     }
                     if (!moved) break;
                 }
@@ -210,15 +210,9 @@ namespace UnityEngine
 
     public class ControllerColliderHit
     {
-        public CharacterController controller { get; internal set; }
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Vector3 moveDirection { get; internal set; }
-        public float moveLength { get; internal set; }
     }
 
     public class Rigidbody : Component
@@ -260,9 +254,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -271,9 +262,7 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts => contactList;
         public ContactPoint GetContact(int i) => contactList[i];
     }
 
@@ -284,7 +273,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     internal static class Shapes
@@ -447,7 +435,7 @@ namespace UnityEngine
         static void Contacts(List<Collider> live, float dt)
         {
             var now = new HashSet<(Collider, Collider)>();
-            var enters = new List<(Collider, Collider, Vector3, Vector3, Vector3)>();
+            var enters = new List<(Collider, Collider, Vector3, Vector3)>();
             foreach (var mover in live.Where(c => !c.isTrigger && c.attachedRigidbody != null && c.attachedRigidbody.Dynamic && c.attachedRigidbody.detectCollisions))
             {
                 var rb = mover.attachedRigidbody;
@@ -472,15 +460,15 @@ namespace UnityEngine
                     Vector3 tangent = Vector3.ProjectOnPlane(rb.velocity - ov, n);
                     rb.velocity -= tangent * Mathf.Clamp01(2f * dt);
                     var key = Key(mover, other);
-                    if (now.Add(key) && !contactPairs.Contains(key)) enters.Add((mover, other, rel, point, n));
+                    if (now.Add(key) && !contactPairs.Contains(key)) enters.Add((mover, other, rel, point));
                 }
             }
             contactPairs.Clear();
             foreach (var k in now) contactPairs.Add(k);
-            foreach (var (m, o, rel, point, n) in enters)
+            foreach (var (m, o, rel, point) in enters)
             {
-                Send(m, o, "OnCollisionEnter", new Collision { collider = o, relativeVelocity = rel, contactList = new[] { new ContactPoint { point = point, normal = n, thisCollider = m, otherCollider = o } } });
-                Send(o, m, "OnCollisionEnter", new Collision { collider = m, relativeVelocity = rel, contactList = new[] { new ContactPoint { point = point, normal = -n, thisCollider = o, otherCollider = m } } });
+                Send(m, o, "OnCollisionEnter", new Collision { collider = o, relativeVelocity = rel, contactList = new[] { new ContactPoint { point = point } } });
+                Send(o, m, "OnCollisionEnter", new Collision { collider = m, relativeVelocity = rel, contactList = new[] { new ContactPoint { point = point } } });
             }
         }
 

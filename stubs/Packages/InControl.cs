@@ -125,17 +125,16 @@ namespace InControl
         internal override float Read() => InputManager.ActiveDevice.GetControl(control);
     }
 
-    /// <summary>Shared state of actions: value this frame and last, pressed above the threshold (any value by default).</summary>
+    /// <summary>Shared state of actions: value this frame and last; any non-zero value is pressed.</summary>
     public abstract class OneAxisInputControl
     {
-        public float StateThreshold = 0f;
         float last;
         internal float current, raw;
         public float Value => current;
         public float RawValue => raw;
-        public bool IsPressed => Mathf.Abs(current) > StateThreshold;
-        public bool WasPressed => IsPressed && !(Mathf.Abs(last) > StateThreshold);
-        public bool WasReleased => !IsPressed && Mathf.Abs(last) > StateThreshold;
+        public bool IsPressed => current != 0f;
+        public bool WasPressed => IsPressed && last == 0f;
+        public bool WasReleased => !IsPressed && last != 0f;
         internal void Commit(float v, float r, bool fresh = false) { last = fresh ? 0f : current; current = v; raw = r; }
         public static implicit operator bool(OneAxisInputControl c) => c.IsPressed;
         public static implicit operator float(OneAxisInputControl c) => c.Value;

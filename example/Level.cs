@@ -355,11 +355,11 @@ public class Level
 
         L.introArea = L.areas[3].AddComponent<AreaTriggerInterface>();
 
-        // Spawns last: StartSpawnpoint respawns the player once everything has started
+        // Spawns last: StartSpawnPoint respawns the player once everything has started
         L.introSpawn = Make("Intro Spawn", null, new Vector3(0, 0, 0));
         L.gameSpawn = Make("Game Spawn", null, new Vector3(0, 0, 12));
         L.pm.startSpawn = L.introSpawn.transform;
-        L.introSpawn.AddComponent<StartSpawnpoint>().startSpawnGame = L.gameSpawn.transform;
+        L.introSpawn.AddComponent<StartSpawnPoint>().startSpawnGame = L.gameSpawn.transform;
         return L;
     }
 

@@ -53,11 +53,10 @@ public class Boid
             // The override target takes priority, and the flock centre is ignored while GO is set.
             this.heading = Vector3.Slerp(this.heading, (Boid.OVERRIDEHUNTER - this.position).normalized, Boid.BANDWAGONING);
         }
-        else if (boids.Count != 0)
+        else if (boids.Count > 1)
         {
-            // The sum of the others' positions is divided by the full list count, which is never
-            // zero here because this boid is in the list.
-            a /= boids.Count;
+            // The sum of the others' positions is divided by their count, the list less this boid.
+            a /= boids.Count - 1;
             this.heading = Vector3.Slerp(this.heading, (a - this.position).normalized, Boid.BANDWAGONING);
         }
     }

@@ -14,18 +14,18 @@ public class FirstPersonCameraController : MonoBehaviour
     private void OnEnable()
     {
         // Seeding from the look pose on every enable keeps the view direction when switching into
-        // first person.
-        this.currentAngleX = this.firstPersonLookPos.eulerAngles.x;
+        // first person. Pitch is read as -180..180, so a slight upward look stays within the clamp.
+        this.currentAngleX = Mathf.DeltaAngle(0f, this.firstPersonLookPos.eulerAngles.x);
         this.currentAngleY = this.firstPersonLookPos.eulerAngles.y;
     }
 
     // Token: 0x06000190 RID: 400 RVA: 0x0000A574 File Offset: 0x00008774
     private void Update()
     {
-        // Stick input is scaled by 100 × fixedDeltaTime (2 at a 0.02 step) and added to the mouse
+        // Stick input is scaled by 100 × deltaTime (2 at a 0.02 s frame) and added to the mouse
         // delta before sensitivity is applied.
-        float num = (this.gm.characterActions.MoveY2.Value * 100f * Time.fixedDeltaTime + this.gm.characterActions.MouseY) * this.gm.lookSensitivity;
-        float num2 = (this.gm.characterActions.MoveX2.Value * 100f * Time.fixedDeltaTime + this.gm.characterActions.MouseX) * this.gm.lookSensitivity;
+        float num = (this.gm.characterActions.MoveY2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseY) * this.gm.lookSensitivity;
+        float num2 = (this.gm.characterActions.MoveX2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseX) * this.gm.lookSensitivity;
         // Pitch is subtracted so that upward input looks up. Pitch is clamped to ±angleClamp; yaw
         // is unbounded.
         this.currentAngleX -= num;

@@ -146,13 +146,13 @@ public class GameManager : MonoBehaviour
         characterActions.ItemButton1.AddDefaultBinding(InputControlType.Action4);
 
         characterActions.ItemButton2.AddDefaultBinding(Mouse.RightButton);
-        characterActions.ItemButton1.AddDefaultBinding(InputControlType.Action3);
+        characterActions.ItemButton2.AddDefaultBinding(InputControlType.Action3);
 
         characterActions.ItemButton3.AddDefaultBinding(Key.Q);
-        characterActions.ItemButton1.AddDefaultBinding(InputControlType.Action2);
+        characterActions.ItemButton3.AddDefaultBinding(InputControlType.Action2);
 
         characterActions.ItemButton4.AddDefaultBinding(Key.F);
-        characterActions.ItemButton1.AddDefaultBinding(InputControlType.RightBumper);
+        characterActions.ItemButton4.AddDefaultBinding(InputControlType.RightBumper);
 
         characterActions.GliderLeft.AddDefaultBinding(Mouse.NegativeX);
         characterActions.GliderLeft.AddDefaultBinding(Key.A);

@@ -93,39 +93,39 @@ public class GliderRotate : MonoBehaviour
                 // below.
                 float newInput = NormalizeValue.Normalize(inputVert, -1, 1);
                 float newInputZ = NormalizeValue.Normalize(inputHoriz, -1, 1, true);
-                // Runs in Update but uses fixedDeltaTime, so the turn rate per frame does not
-                // change with frame rate.
-                currentVertAngle -= inputVert * (rotSpeed * (10 + _handlingModifierVert)) * Time.fixedDeltaTime;
+                // Scaled by the frame's deltaTime, so the turn rate per second does not change with
+                // frame rate.
+                currentVertAngle -= inputVert * (rotSpeed * 10 * _handlingModifierVert) * Time.deltaTime;
 
                 //Lease the vertical rotation based on speed
                 if (inputVert > 0)
                 {
                     // With liftSpeed 25 and liftMultiplier 0.4 this is 25^1.4 (about 90) times
                     // newInput times liftValue.
-                    currentVertAngle -= liftValue * (Mathf.Pow(liftSpeed, 1 + liftMultiplier) * newInput) * Time.fixedDeltaTime;
+                    currentVertAngle -= liftValue * (Mathf.Pow(liftSpeed, 1 + liftMultiplier) * newInput) * Time.deltaTime;
                 }
                 else
                 {
                     // Otherwise a constant pull of liftValue*25*10*0.4 = 100*liftValue degrees per
                     // second at the defaults.
-                    currentVertAngle -= liftValue * liftSpeed * 10 * liftMultiplier * Time.fixedDeltaTime;
+                    currentVertAngle -= liftValue * liftSpeed * 10 * liftMultiplier * Time.deltaTime;
                 }
 
                 currentVertAngle = Mathf.Clamp(currentVertAngle, minAngle, maxAngle);
 
 
                 //Turn the horizontal
-                currentHorizAngle += inputHoriz * (rotSpeed * 10 * _handlingModifierHoriz) * Time.fixedDeltaTime;
+                currentHorizAngle += inputHoriz * (rotSpeed * 10 * _handlingModifierHoriz) * Time.deltaTime;
 
 
                 //Set new tilt
 				if(Mathf.Abs(inputHoriz) > 0.35f)
 				{
-					currentZTilt -= inputHoriz * (rotSpeed * 5 * _handlingModifierHoriz) * Time.fixedDeltaTime;
+					currentZTilt -= inputHoriz * (rotSpeed * 5 * _handlingModifierHoriz) * Time.deltaTime;
 				}
 				else
 				{
-					currentZTilt = Mathf.Lerp(currentZTilt, 0, 2 * _handlingModifierHoriz * Time.fixedDeltaTime);
+					currentZTilt = Mathf.Lerp(currentZTilt, 0, 2 * _handlingModifierHoriz * Time.deltaTime);
 				}
 
                 currentZTilt = Mathf.Clamp(currentZTilt, ZTiltClamp.x, ZTiltClamp.y);

@@ -157,15 +157,15 @@ public class MidiLoadFromGameFolder : MonoBehaviour
     public void PlayPrevious()
     {
         int newIndex = currentIndex - 1;
-        if (newIndex > -1)
+        if (newIndex > -1 && newIndex < fileNames.Count)
         {
             currentIndex = newIndex;
             PlayFromData(fileNames[currentIndex]);
         }
         else
         {
-            // Stepping before the first song wraps to the last, e.g. with 5 files index 0 goes to
-            // 4.
+            // Stepping before the first song, or from past the list (a built-in index), goes to the
+            // last, e.g. with 5 files index 0 goes to 4.
             currentIndex = fileNames.Count - 1;
             PlayFromData(fileNames[currentIndex]);
         }

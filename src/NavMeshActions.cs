@@ -86,8 +86,6 @@ public class NavMeshActions : MonoBehaviour
         agent.CalculatePath(destination, path);
         Debug.Log("Agent Length: " + agent.path.corners.Length);
 
-        path = agent.path;
-        
         Debug.Log("Path Length: " + path.corners.Length);
         for(int i = 0; i < path.corners.Length; i++)
         {

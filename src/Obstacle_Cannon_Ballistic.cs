@@ -88,6 +88,8 @@ public class Obstacle_Cannon_Ballistic : MonoBehaviour
         }
 
         Rigidbody ballRB = ball.GetComponent<Rigidbody>();
+        // The arc is solved under gravity; a pooled ball may come from a cannon that turned it off.
+        ballRB.useGravity = true;
 
         ball.transform.position = spawnPoint.position;
 
@@ -118,8 +120,8 @@ public class Obstacle_Cannon_Ballistic : MonoBehaviour
             }
         }
 
-        // The low arc is always used here, whatever fireAngleSwitch holds.
-        ballRB.velocity = arcLow;
+        // fireAngleSwitch picks the arc: false the low one, true the high one.
+        ballRB.velocity = fireAngleSwitch ? arcHigh : arcLow;
 
 
         //Sound

@@ -33,6 +33,7 @@ public class Obstacle_Column_Destructable : MonoBehaviour
     void Start()
     {
         gm = GameManager.Instance;
+        currentHP = maxHP;
     }
 
     // Update is called once per frame

@@ -32,6 +32,7 @@ public class PlayerActions : MonoBehaviour
     public float onVol = 1, onPitch = 1;
     public AudioClip offClip;
     public float offVol = 1, offPitch = 1;
+    private bool jumpCounted;
 
 
     // Start is called before the first frame update
@@ -90,18 +91,20 @@ public class PlayerActions : MonoBehaviour
                 {
                     glideScript.targetAcceleration = Vector3.zero;
                 }
-				// Each press adds one to externalActors and each release takes one away; the press
-				// and release must come in pairs.
+				// Each press adds one to externalActors, and only a counted press takes it away again
+				// once the button is up, even if it went up while paused.
 				if(gm.characterActions.Jump.WasPressed)
 				{
 					gm.audioManager.PlayLocal(onClip, onVol, onPitch, true);
                     glideScript.externalActors++;
+                    jumpCounted = true;
 				}
 
-				if(gm.characterActions.Jump.WasReleased)
+				if(jumpCounted && !gm.characterActions.Jump.IsPressed)
 				{
 					gm.audioManager.PlayLocal(offClip, offVol, offPitch, true);
                     glideScript.externalActors--;
+                    jumpCounted = false;
 				}
             }
             if (gm.characterActions.ResetTry.WasPressed)

@@ -68,7 +68,8 @@ public class PortalFXScript : MonoBehaviour
             // Settling takes five times the disturb time, so 0.25 seconds in becomes 1.25 seconds
             // out.
             planeWave.DOScaleY(restScale, (disturbSpeed * 5f));
-            // The animator speed set on entry is not restored here and stays raised after exit.
+            // The animator goes back to its rest speed from Start.
+            anim.SetFloat("Speed", 0.75f);
             touching = false;
         }
     }

@@ -247,10 +247,13 @@ public class SFX_Manager : MonoBehaviour
 	IEnumerator FadeInMixer(AudioMixer mixer, float speed, float targetVol)
 	{
 		float curMixerVol = 0;
+		// targetVol is a linear volume (0.15 by default); the mixer value is in decibels, with -80 dB
+		// as its floor.
+		targetVol = Mathf.Max(-80.0f, Mathf.Log10(targetVol) * 20.0f);
 		mixer.GetFloat("AmbienceVolume", out curMixerVol);
 		while (curMixerVol < targetVol - 0.01f)
 		{
-			mixer.SetFloat("AmbienceVolume", Mathf.Lerp(curMixerVol, 0.0f, speed * Time.deltaTime));
+			mixer.SetFloat("AmbienceVolume", Mathf.Lerp(curMixerVol, targetVol, speed * Time.deltaTime));
 			mixer.GetFloat("AmbienceVolume", out curMixerVol);
 			yield return new WaitForEndOfFrame();
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Playables;
 
-public class StartSpawnpoint : MonoBehaviour
+public class StartSpawnPoint : MonoBehaviour
 {
     GameManager gm;
 

@@ -112,6 +112,7 @@ public class TFP_Glide : TFPExtension
 
     void OnDisable()
     {
+        EventManager.StopListening("Respawn", ResetActors);
     }
 
     public override void ExPreUpdate(ref TFPData data, TFPInfo info)
@@ -183,11 +184,11 @@ public class TFP_Glide : TFPExtension
 
             //Engine Control
 
-            currentGlideSpeed += glideAcceleration * currentGlideMultiplier * Time.fixedDeltaTime;
+            currentGlideSpeed += glideAcceleration * currentGlideMultiplier * Time.deltaTime;
             // Example with glideAcceleration 1, multiplier 1, glideDampen 0.5, dampen multiplier 1
-            // and a step of 0.02: speed changes by +0.02 − 0.01 = +0.01 per step. The result is
+            // and a 0.02 s frame: speed changes by +0.02 − 0.01 = +0.01 per frame. The result is
             // then clamped to glideClamp, which is 0–6 by default.
-            currentGlideSpeed -= glideDampen * currentDampenMultiplier * Time.fixedDeltaTime;
+            currentGlideSpeed -= glideDampen * currentDampenMultiplier * Time.deltaTime;
             currentGlideSpeed = Mathf.Clamp(currentGlideSpeed, glideClamp.x, glideClamp.y);
 
             currentGlideSpeedNormalized = NormalizeValue.Normalize(currentGlideSpeed, glideClamp.x, glideClamp.y);

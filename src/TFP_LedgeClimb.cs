@@ -323,15 +323,16 @@ public class TFP_LedgeClimb : TFPExtension
     }
 
     /// <summary>
-    /// Retries every 0.05 s with the hanging type until a climb starts, then restores the standing
-    /// type.
+    /// Retries every 0.05 s with the hanging type until a climb starts or the jump lands without
+    /// one, then restores the standing type.
     /// </summary>
     IEnumerator JumpToLedge()
     {
-        while (!climbing) {
+        while (!climbing && jumpingToLedge) {
             yield return new WaitForSeconds(0.05f);
             climbAnimType = 1;
             TryClimb();
+            if (!climbing && grounded) jumpingToLedge = false;
         }
         climbAnimType = 0;
     }

@@ -37,6 +37,7 @@ public class TFP_MovingPlatform : TFPExtension
     public override void ExPreMove(ref TFPData data, TFPInfo info)
     {
         deltaPos = transform.position - lastPos;
+        lastPos = transform.position;
 
         if (hitLast && lastHit.collider != null)
         {

@@ -66,12 +66,12 @@ public class ThirdPersonCameraController : MonoBehaviour
     private void FollowPlayer()
     {
         // The pivot follows only beyond maxCamDistance, and the pull grows with the overshoot.
-        // With followSpeed 2, 1.5 over and a 0.02 step, it closes 0.06 of the gap per frame;
+        // With followSpeed 2, 1.5 over and a 0.02 s frame, it closes 0.06 of the gap per frame;
         // factors above 1 clamp, so it lands on the player.
         bool flag = this.currentDistance > this.maxCamDistance;
         if (flag)
         {
-            base.transform.position = Vector3.Lerp(base.transform.position, this.player.position, this.followSpeed * (this.currentDistance - this.maxCamDistance) * Time.fixedDeltaTime);
+            base.transform.position = Vector3.Lerp(base.transform.position, this.player.position, this.followSpeed * (this.currentDistance - this.maxCamDistance) * Time.deltaTime);
         }
     }
 
@@ -82,17 +82,17 @@ public class ThirdPersonCameraController : MonoBehaviour
         if (flag)
         {
             // Mouse delta is scaled by camRotSpeed only. Stick input also gets 100 ×
-            // fixedDeltaTime and lookSensitivity.
-            this.currentAngles.x = this.currentAngles.x + this.gm.characterActions.MouseX * this.camRotSpeed + this.gm.characterActions.MoveX2 * this.camRotSpeed * 100f * Time.fixedDeltaTime * this.gm.lookSensitivity;
+            // deltaTime and lookSensitivity.
+            this.currentAngles.x = this.currentAngles.x + this.gm.characterActions.MouseX * this.camRotSpeed + this.gm.characterActions.MoveX2 * this.camRotSpeed * 100f * Time.deltaTime * this.gm.lookSensitivity;
             // invertY false adds vertical input to pitch; true subtracts it.
             bool flag2 = !this.gm.invertY;
             if (flag2)
             {
-                this.currentAngles.y = this.currentAngles.y + this.gm.characterActions.MouseY * this.camRotSpeed + this.gm.characterActions.MoveY2 * this.camRotSpeed * 100f * Time.fixedDeltaTime * this.gm.lookSensitivity;
+                this.currentAngles.y = this.currentAngles.y + this.gm.characterActions.MouseY * this.camRotSpeed + this.gm.characterActions.MoveY2 * this.camRotSpeed * 100f * Time.deltaTime * this.gm.lookSensitivity;
             }
             else
             {
-                this.currentAngles.y = this.currentAngles.y - this.gm.characterActions.MouseY * this.camRotSpeed - this.gm.characterActions.MoveY2 * this.camRotSpeed * 100f * Time.fixedDeltaTime * this.gm.lookSensitivity;
+                this.currentAngles.y = this.currentAngles.y - this.gm.characterActions.MouseY * this.camRotSpeed - this.gm.characterActions.MoveY2 * this.camRotSpeed * 100f * Time.deltaTime * this.gm.lookSensitivity;
             }
             this.rotatingCam = true;
         }
@@ -106,7 +106,7 @@ public class ThirdPersonCameraController : MonoBehaviour
             {
                 // 0 at screen centre, 1 at the edge, then remapped so nothing below
                 // minAutoRotDistance counts. With 0.2 and the player 0.6 of the way to the left
-                // edge: -0.5, which is -1° per frame at speed 1 and a 0.02 step.
+                // edge: -0.5, which is -1° per frame at speed 1 and a 0.02 s frame.
                 num = Mathf.InverseLerp((float)Screen.width * 0.5f, 0f, Camera.main.WorldToScreenPoint(this.player.position).x);
                 num = -Mathf.InverseLerp(this.minAutoRotDistance, 1f, num);
             }
@@ -115,7 +115,7 @@ public class ThirdPersonCameraController : MonoBehaviour
                 num = Mathf.InverseLerp((float)Screen.width * 0.5f, (float)Screen.width, Camera.main.WorldToScreenPoint(this.player.position).x);
                 num = Mathf.InverseLerp(this.minAutoRotDistance, 1f, num);
             }
-            this.currentAngles.x = this.currentAngles.x + num * this.autoRotateSpeed * 100f * Time.fixedDeltaTime;
+            this.currentAngles.x = this.currentAngles.x + num * this.autoRotateSpeed * 100f * Time.deltaTime;
             this.rotatingCam = false;
         }
         // currentAngles.x is yaw and .y is pitch, hence the swap below. Only pitch is clamped,

@@ -51,6 +51,8 @@ public class EndingTests : Scene
         Assert.True(L.glide.currentGlideSpeed > s0);
         Assert.True(L.controller.Data.yVel >= -L.glide.minGravity);
         Assert.True(wind.source.volume > 0.1f);                 // wind follows glide speed
+        float Gain(float frame) { Engine.frameTime = frame; L.glide.currentGlideSpeed = 5f; Engine.RunSeconds(0.1f); Engine.frameTime = 0.02f; return L.glide.currentGlideSpeed; }
+        Assert.Equal(Gain(0.02f), Gain(0.01f), 3);              // the same per second at any frame rate
         L.glide.gliderDirection.localEulerAngles = new Vector3(-80, 0, 0);  // nose up: speed falls
         float s1 = L.glide.currentGlideSpeed;
         Engine.RunFrames(150);
@@ -68,6 +70,12 @@ public class EndingTests : Scene
         Engine.RunFrames(5);
         Input.SetKey(KeyCode.S, false);
         Assert.True(Mathf.DeltaAngle(0, L.glide.gliderDirection.localEulerAngles.x) < pitch);
+        float Yaw(float frame) { Engine.frameTime = frame; float y = L.player.transform.localEulerAngles.y; Engine.RunSeconds(0.1f); Engine.frameTime = 0.02f; return Mathf.DeltaAngle(y, L.player.transform.localEulerAngles.y); }
+        Input.SetKey(KeyCode.D, true);                           // the turn per second is the same at any frame rate
+        Engine.RunFrames(1);
+        Assert.Equal(5f, Yaw(0.02f), 2);
+        Assert.Equal(5f, Yaw(0.01f), 2);
+        Input.SetKey(KeyCode.D, false);
 
         Input.SetKey(KeyCode.Space, true);                       // ascend: push up, one more actor
         Engine.RunFrames(2);
@@ -83,6 +91,14 @@ public class EndingTests : Scene
         Assert.Equal(Vector3.zero, L.glide.targetAcceleration);
         Near(new Vector3(5, 0, 5), fx.transform.localScale);
         Assert.False(text.gameObject.activeSelf);
+        Input.SetKey(KeyCode.Space, true);                       // released while paused: the press is still taken back
+        Engine.RunFrames(2);
+        L.menu.MenuOpen();
+        Input.SetKey(KeyCode.Space, false);
+        Engine.RunFrames(2);
+        L.menu.Unpause();
+        Engine.RunFrames(10);
+        Assert.Equal(0, L.glide.externalActors);
 
         gm.gameState = GameManager.GameState.InGame;             // the ending ends
         Engine.RunFrames(2);

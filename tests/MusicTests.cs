@@ -76,6 +76,11 @@ public class MusicTests : Scene
         loader.PlayBuiltIn(1);                                     // the folder player stops
         Assert.False(L.externalPlayer.MPTK_IsPlaying);
         Assert.Equal(1, L.builtInPlayer.MPTK_MidiIndex);
+        loader.PlayBuiltIn(4);                                     // a built-in index past the folder list:
+        gm.customMIDI = true;                                      // previous goes to the last folder song
+        Press(KeyCode.Minus);
+        Assert.Equal(2, loader.currentIndex);
+        gm.customMIDI = false;
         ddScript.PlayMIDI(alpha);
         Assert.True(L.externalPlayer.MPTK_IsPlaying);
         Assert.Equal(alpha, loader.currentIndex);
@@ -189,7 +194,7 @@ public class SoundTests : Scene
         Assert.Same(sfx.ambienceClips[1], sfx.ambienceSource.clip);
         Engine.RunFrames(60);
         L.mixer.GetFloat("AmbienceVolume", out db);
-        Assert.True(db > -1f);
+        Assert.Equal(20f * Mathf.Log10(0.15f), db, 3);            // the linear 0.15, reached and held
 
         var zone = Level.Box("Cave", new Vector3(6, 1, 0), new Vector3(2, 2, 2), true);
         var trigger = zone.AddComponent<SFX_AmbienceTrigger>();

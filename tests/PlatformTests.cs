@@ -75,6 +75,15 @@ public class PlatformTests : Scene
         Assert.False(ride.onMoving);
         Assert.Equal("Player Root", L.player.transform.parent.name);
 
+        var lift = Platform("Moving", new Vector3(-4, 0.5f, 6), new Vector3(-4, 4.5f, 6));   // a lift the host raises
+        lift.move = false;
+        Engine.RunFrames(1);
+        L.player.transform.position = lift.platform.position + Vector3.up * 0.4f;
+        Engine.RunSeconds(1f);
+        for (int i = 0; i < 5; i++) { lift.platform.position += Vector3.up * 0.02f; Engine.RunFrames(1); }
+        Assert.True(ride.onMoving);
+        Assert.InRange(L.controller.Data.yVel, -1f, -0.2f);       // pushed down by this frame's rise only
+
         mp.restartOnDeath = true;                                 // restarts while the player is dead
         pm.KillPlayerRagdoll();
         Engine.RunFrames(2);

@@ -38,6 +38,13 @@ public class PlayerTests : Scene
         Check(KeyCode.LeftAlt, () => a.UIToggle.IsPressed);
         Check(KeyCode.Plus, () => a.SongNext.IsPressed);
         Check(KeyCode.Minus, () => a.SongPrev.IsPressed);
+        foreach (var (pad, item) in new[] { (InputControlType.Action3, a.ItemButton2), (InputControlType.Action2, a.ItemButton3), (InputControlType.RightBumper, a.ItemButton4) })
+        {                                                       // each gamepad item button is its own item
+            InputManager.ActiveDevice.SetControl(pad, 1f);
+            Engine.RunFrames(1);
+            Assert.True(item.IsPressed && !a.ItemButton1.IsPressed, pad.ToString());
+            InputManager.ActiveDevice.SetControl(pad, 0f);
+        }
 
         InputManager.ActiveDevice.SetControl(InputControlType.DPadUp, 1f);
         InputManager.ActiveDevice.SetControl(InputControlType.LeftStickLeft, 0.6f);
@@ -275,6 +282,17 @@ public class ClimbTests : Scene
         Assert.False(climb.stayGrounded);                             // held for groundTime only
         Object.DestroyImmediate(ledge);
 
+        pm.Respawn();                                                 // the ledge goes mid-jump: the jump lands, the attempt ends
+        Engine.RunFrames(2);
+        var gone = Level.Box("Gone Ledge", new Vector3(0, 1.0f, 3), new Vector3(4, 2.0f, 1));
+        Input.SetKey(KeyCode.W, true);
+        for (int i = 0; i < 60 && !climb.jumpingToLedge; i++) Engine.RunFrames(1);
+        Input.SetKey(KeyCode.W, false);
+        Assert.True(climb.jumpingToLedge);
+        Object.DestroyImmediate(gone);
+        Engine.RunFrames(60);
+        Assert.False(climb.jumpingToLedge || climb.climbing || L.controller.disableTurning);
+
         // a higher ledge: jump to it, then climb as hanging
         pm.Respawn();
         Engine.RunFrames(2);
@@ -313,7 +331,8 @@ public class CameraModeTests : Scene
     {
         Boot(5);
         var look = L.fpCam.gameObject.AddComponent<FirstPersonCameraController>();
-        look.firstPersonLookPos = L.player.transform;
+        look.firstPersonLookPos = new GameObject("Look Pose").transform;
+        look.firstPersonLookPos.eulerAngles = new Vector3(-5f, 0f, 0f);   // pitched slightly up
         look.angleClamp = 30f;
 
         Press(KeyCode.Mouse1);                                   // first person on
@@ -327,6 +346,7 @@ public class CameraModeTests : Scene
         Assert.Equal(0, L.fpPreCam.Priority);
         Assert.False(L.rig.activeSelf);
         Assert.True(pm._isFirstPerson && !pm._isBusy);
+        Assert.Equal(355f, L.fpCam.transform.eulerAngles.x, 2);     // the view keeps the pose's pitch
 
         Input.SetAxis("Mouse Y", 50f);                            // looks, with the pitch clamped
         Input.SetAxis("Mouse X", 10f);

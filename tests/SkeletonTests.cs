@@ -96,11 +96,12 @@ public class SkeletonTests : Scene
         nav.randomizeRadius = 1f;
         var p = nav.RandomizePoint(new Vector3(5, 0, 5), 2f);
         Assert.True(Vector3.Distance(p, new Vector3(5, 0, 5)) <= 2.01f && p.y == 0f);
-        agent.SetDestination(new Vector3(0, 0, 4));
+        agent.SetDestination(new Vector3(4, 0, 0));                // an old destination: the new path replaces it
         nav.RandomizePath(new Vector3(0, 0, 4));
         Assert.True(agent.hasPath);
         Assert.False(nav.AtEndOfPath());
         Engine.RunSeconds(1.2f);
+        Near(new Vector3(0, 0, 4), g.transform.position);
         Assert.True(nav.AtEndOfPath());
         Assert.False(nav.AtEndOfPath());                            // once per arrival
     }

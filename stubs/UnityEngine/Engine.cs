@@ -205,6 +205,7 @@ namespace UnityEngine
             exceptions.Clear();
             earlyUpdate.Clear();
             Time.Reset();
+            frameTime = 0.02f;
             Input.Reset();
             Physics.Reset();
             Random.InitState(0);

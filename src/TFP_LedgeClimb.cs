@@ -332,7 +332,7 @@ public class TFP_LedgeClimb : TFPExtension
             yield return new WaitForSeconds(0.05f);
             climbAnimType = 1;
             TryClimb();
-            if (!climbing && grounded) jumpingToLedge = false;
+            if (grounded) jumpingToLedge = false;
         }
         climbAnimType = 0;
     }

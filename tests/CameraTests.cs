@@ -27,9 +27,7 @@ public class CameraTests : Scene
         Input.SetAxis("Mouse Y", 0f);
         gm.lookSensitivity = 2f;                                  // the stick scales by sensitivity, per second
         InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 1f);
-        Engine.frameTime = 0.01f;                                 // 0.02 s in two frames
-        Engine.RunFrames(2);
-        Engine.frameTime = 0.02f;
+        RunSecondsAt(0.01f, 0.02f);                               // 0.02 s in two frames
         InputManager.ActiveDevice.SetControl(InputControlType.RightStickRight, 0f);
         Assert.Equal(183f + 1f * 100f * 0.02f * 2f, cc.currentAngles.x, 2);
 

@@ -51,7 +51,7 @@ public class EndingTests : Scene
         Assert.True(L.glide.currentGlideSpeed > s0);
         Assert.True(L.controller.Data.yVel >= -L.glide.minGravity);
         Assert.True(wind.source.volume > 0.1f);                 // wind follows glide speed
-        float Gain(float frame) { Engine.frameTime = frame; L.glide.currentGlideSpeed = 5f; Engine.RunSeconds(0.1f); Engine.frameTime = 0.02f; return L.glide.currentGlideSpeed; }
+        float Gain(float frame) { L.glide.currentGlideSpeed = 5f; RunSecondsAt(frame, 0.1f); return L.glide.currentGlideSpeed; }
         Assert.Equal(Gain(0.02f), Gain(0.01f), 3);              // the same per second at any frame rate
         L.glide.gliderDirection.localEulerAngles = new Vector3(-80, 0, 0);  // nose up: speed falls
         float s1 = L.glide.currentGlideSpeed;
@@ -70,7 +70,7 @@ public class EndingTests : Scene
         Engine.RunFrames(5);
         Input.SetKey(KeyCode.S, false);
         Assert.True(Mathf.DeltaAngle(0, L.glide.gliderDirection.localEulerAngles.x) < pitch);
-        float Yaw(float frame) { Engine.frameTime = frame; float y = L.player.transform.localEulerAngles.y; Engine.RunSeconds(0.1f); Engine.frameTime = 0.02f; return Mathf.DeltaAngle(y, L.player.transform.localEulerAngles.y); }
+        float Yaw(float frame) { float y = L.player.transform.localEulerAngles.y; RunSecondsAt(frame, 0.1f); return Mathf.DeltaAngle(y, L.player.transform.localEulerAngles.y); }
         Input.SetKey(KeyCode.D, true);                           // the turn per second is the same at any frame rate
         Engine.RunFrames(1);
         Assert.Equal(5f, Yaw(0.02f), 2);

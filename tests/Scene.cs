@@ -46,6 +46,8 @@ public abstract class Scene : IDisposable
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, $"expected {expected}, got {actual}");
 
     protected static void Press(KeyCode k, int frames = 1) { Input.SetKey(k, true); Engine.RunFrames(frames); Input.SetKey(k, false); }
+    /// <summary>Runs the given game time in frames of the given length, then goes back to 0.02 s frames.</summary>
+    protected static void RunSecondsAt(float frameTime, float seconds) { Engine.frameTime = frameTime; Engine.RunSeconds(seconds); Engine.frameTime = 0.02f; }
 
     /// <summary>Resets the scene; a script that threw during the test fails it, as the log would show in Unity.</summary>
     public void Dispose()

@@ -68,13 +68,13 @@ public class LightFlicker : MonoBehaviour
         // Start at original color
         Color lightColor = targetLight.color;
 
-        // Values of 13 and above use customLightFlicker, which must then be non-empty.
-        if((int)flickerType < 13)
+        // Custom, and any value past it, uses customLightFlicker, which must then be non-empty.
+        if(flickerType < LightFlickerVariety.Custom)
         {
             // Get Character Index and convert it to a light value
             arrayIndex = Mathf.FloorToInt(m_time % flickerTypes[(int)flickerType].Length);
             // Subtracting 97, the code of 'a', maps 'a'..'z' to 0..25.
-            lightValue = (int)flickerTypes[(int)flickerType][arrayIndex] - 97;
+            lightValue = flickerTypes[(int)flickerType][arrayIndex] - 97;
 
             // Light Color
             lightColor = colorGradient.Evaluate(Mathf.InverseLerp(0, flickerTypes[(int)flickerType].Length, arrayIndex));
@@ -83,7 +83,7 @@ public class LightFlicker : MonoBehaviour
         {
             // Get Character Index and convert it to a light value
             arrayIndex = Mathf.FloorToInt(m_time % customLightFlicker.Length);
-            lightValue = (int)customLightFlicker[arrayIndex] - 97;
+            lightValue = customLightFlicker[arrayIndex] - 97;
             Debug.Log(lightValue);
 
             // Light Color

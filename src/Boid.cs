@@ -22,22 +22,19 @@ public class Boid
         // The model's forward eases toward the heading. With ROTSPEED 5 and a 0.02 fixed step, it
         // closes 0.1 of the gap per call.
         this.pairedInstance.transform.forward = Vector3.Lerp(this.pairedInstance.transform.forward, this.heading, Boid.ROTSPEED * Time.fixedDeltaTime);
-        Vector3 a = Vector3.zero;
+        Vector3 flockCentre = Vector3.zero;
         for (int i = 0; i < boids.Count; i++)
         {
             // Skips itself by ID, so IDs must be unique within the list.
-            bool flag = boids[i].boidID != this.boidID;
-            if (flag)
+            if (boids[i].boidID != this.boidID)
             {
                 // The centre sum includes every other boid, whether or not it is in sight range.
-                a += boids[i].position;
-                bool flag2 = Vector3.Distance(this.position, boids[i].position) < Boid.SIGHTRANGE;
-                if (flag2)
+                flockCentre += boids[i].position;
+                if (Vector3.Distance(this.position, boids[i].position) < Boid.SIGHTRANGE)
                 {
                     // Only neighbours in range and not well behind count: a dot product above -0.2
                     // is roughly within 101° of the heading.
-                    bool flag3 = Vector3.Dot(this.heading, (boids[i].position - this.position).normalized) > -0.2f;
-                    if (flag3)
+                    if (Vector3.Dot(this.heading, (boids[i].position - this.position).normalized) > -0.2f)
                     {
                         // Align with the neighbour, then turn away from it. Neighbours apply one
                         // after another, so list order affects the result.
@@ -47,8 +44,7 @@ public class Boid
                 }
             }
         }
-        bool go = Boid.GO;
-        if (go)
+        if (Boid.GO)
         {
             // The override target takes priority, and the flock centre is ignored while GO is set.
             this.heading = Vector3.Slerp(this.heading, (Boid.OVERRIDEHUNTER - this.position).normalized, Boid.BANDWAGONING);
@@ -56,8 +52,8 @@ public class Boid
         else if (boids.Count > 1)
         {
             // The sum of the others' positions is divided by their count, the list less this boid.
-            a /= boids.Count - 1;
-            this.heading = Vector3.Slerp(this.heading, (a - this.position).normalized, Boid.BANDWAGONING);
+            flockCentre /= boids.Count - 1;
+            this.heading = Vector3.Slerp(this.heading, (flockCentre - this.position).normalized, Boid.BANDWAGONING);
         }
     }
 

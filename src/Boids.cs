@@ -11,19 +11,19 @@ public class Boids : MonoBehaviour
         // The flock size is fixed here at start; nothing later adds or removes boids.
         for (int i = 0; i < this.initBoids; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
+            GameObject boidObject = UnityEngine.Object.Instantiate<GameObject>(this.prefab);
             if (this.overridePosition != null)
             {
                 // With an override target, boids start within a sphere of radius 2 × sightRange
                 // around it; otherwise they start within radius 10 of the world origin. Each gets
                 // a random unit heading.
-                this.boids.Add(new Boid(this.overridePosition.position + UnityEngine.Random.insideUnitSphere * this.sightRange * 2f, UnityEngine.Random.onUnitSphere, gameObject, i));
+                this.boids.Add(new Boid(this.overridePosition.position + UnityEngine.Random.insideUnitSphere * this.sightRange * 2f, UnityEngine.Random.onUnitSphere, boidObject, i));
             }
             else
             {
-                this.boids.Add(new Boid(UnityEngine.Random.insideUnitSphere * 10f, UnityEngine.Random.onUnitSphere, gameObject, i));
+                this.boids.Add(new Boid(UnityEngine.Random.insideUnitSphere * 10f, UnityEngine.Random.onUnitSphere, boidObject, i));
             }
-            gameObject.transform.SetParent(base.transform);
+            boidObject.transform.SetParent(base.transform);
         }
     }
 
@@ -40,8 +40,7 @@ public class Boids : MonoBehaviour
         Boid.ROTSPEED = this.rotSpeed;
         // While an override transform is set, every boid steers toward it instead of the flock
         // centre.
-        bool flag = this.overridePosition != null;
-        if (flag)
+        if (this.overridePosition != null)
         {
             Boid.GO = true;
             Boid.OVERRIDEHUNTER = this.overridePosition.position;

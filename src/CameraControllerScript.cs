@@ -15,8 +15,7 @@ public class CameraControllerScript : MonoBehaviour
     {
         // An exact zero test: any movement at all gives moveCam priority 10 so Cinemachine prefers
         // it, and at rest it drops to 0.
-        bool flag = RushController.current.movement.magnitude == 0f;
-        if (flag)
+        if (RushController.current.movement.magnitude == 0f)
         {
             this.moveCam.Priority = 0;
         }

@@ -38,8 +38,7 @@ public class CameraManager : MonoBehaviour
     {
         // Unlocks only once both axes read exactly zero, so held input keeps the old direction
         // until released.
-        bool flag = this.inputLocked && Input.GetAxis("Horizontal") == 0f && Input.GetAxis("Vertical") == 0f;
-        if (flag)
+        if (this.inputLocked && Input.GetAxis("Horizontal") == 0f && Input.GetAxis("Vertical") == 0f)
         {
             this.UnlockInputDirection();
             this.inputLocked = false;

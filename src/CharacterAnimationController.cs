@@ -15,21 +15,18 @@ public class CharacterAnimationController : MonoBehaviour
     // Token: 0x060002D4 RID: 724 RVA: 0x0000E4C0 File Offset: 0x0000C6C0
     private void Update()
     {
-        bool canInput = this.gm.canInput;
-        if (canInput)
+        if (this.gm.canInput)
         {
             bool playerGrounded = this.gm.playerManager._localGrounded;
             bool isGrounded = this.gm.playerManager._isGrounded;
             // The combined effect is that Grounded is true if either the local check or the player
             // manager reports grounded.
             this.animator.SetBool("Grounded", playerGrounded);
-            bool flag3 = !playerGrounded && isGrounded;
-            if (flag3)
+            if (!playerGrounded && isGrounded)
             {
                 this.animator.SetBool("Grounded", isGrounded);
             }
-            bool isMovementEnabled = this.gm.playerManager._isMovementEnabled;
-            if (isMovementEnabled)
+            if (this.gm.playerManager._isMovementEnabled)
             {
                 // Speed is clamped to 0–6.5 before normalising over the same range, so anything
                 // faster saturates.

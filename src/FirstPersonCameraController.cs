@@ -24,12 +24,12 @@ public class FirstPersonCameraController : MonoBehaviour
     {
         // Stick input is scaled by 100 × deltaTime (2 at a 0.02 s frame) and added to the mouse
         // delta before sensitivity is applied.
-        float num = (this.gm.characterActions.MoveY2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseY) * this.gm.lookSensitivity;
-        float num2 = (this.gm.characterActions.MoveX2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseX) * this.gm.lookSensitivity;
+        float pitchInput = (this.gm.characterActions.MoveY2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseY) * this.gm.lookSensitivity;
+        float yawInput = (this.gm.characterActions.MoveX2.Value * 100f * Time.deltaTime + this.gm.characterActions.MouseX) * this.gm.lookSensitivity;
         // Pitch is subtracted so that upward input looks up. Pitch is clamped to ±angleClamp; yaw
         // is unbounded.
-        this.currentAngleX -= num;
-        this.currentAngleY += num2;
+        this.currentAngleX -= pitchInput;
+        this.currentAngleY += yawInput;
         this.currentAngleX = Mathf.Clamp(this.currentAngleX, -this.angleClamp, this.angleClamp);
         base.transform.eulerAngles = new Vector3(this.currentAngleX, this.currentAngleY, 0f);
     }

@@ -28,89 +28,78 @@ public class OOTCamera : MonoBehaviour
     private void FixedUpdate()
     {
         base.transform.rotation = this.cam.transform.rotation;
-        Vector3 vector = base.transform.position;
-        Vector3 position = this.player.transform.position;
+        Vector3 cameraPosition = base.transform.position;
+        Vector3 playerPosition = this.player.transform.position;
         // Distance is taken before this step's move, and all checks below use it.
-        float num = Vector3.Distance(position, vector);
+        float playerDistance = Vector3.Distance(playerPosition, cameraPosition);
         // Point behind the player: back distance units along its forward, raised by yOffset. With
         // distance 5, forward (0,0,1) and yOffset 2, it is 5 behind and 2 above.
-        Vector3 vector2 = position - new Vector3(this.player.transform.forward.x * this.distance, this.player.transform.forward.y - this.yOffset, this.player.transform.forward.z * this.distance);
-        bool flag = this.z;
-        if (flag)
+        Vector3 behindPoint = playerPosition - new Vector3(this.player.transform.forward.x * this.distance, this.player.transform.forward.y - this.yOffset, this.player.transform.forward.z * this.distance);
+        if (this.z)
         {
             // Moves at 200 units/s toward the behind point. The snap ends on exact arrival, which
             // MoveTowards reaches once within one step.
-            vector = Vector3.MoveTowards(vector, vector2, 200f * Time.deltaTime);
+            cameraPosition = Vector3.MoveTowards(cameraPosition, behindPoint, 200f * Time.deltaTime);
             Debug.Log("Camera Z Press");
-            bool flag2 = vector == vector2;
-            if (flag2)
+            if (cameraPosition == behindPoint)
             {
                 this.z = false;
             }
         }
         else
         {
-            bool flag3 = !this.rotatingCam;
-            if (flag3)
+            if (!this.rotatingCam)
             {
                 // Distance bands: under distance, hold; over 1.5× distance, close in at 3× speed;
                 // between them, normal speed. The target sits yOffset above the player.
-                bool flag4 = num < this.distance;
-                if (flag4)
+                if (playerDistance < this.distance)
                 {
-                    vector = base.transform.position;
+                    cameraPosition = base.transform.position;
                 }
                 else
                 {
-                    bool flag5 = (double)num > (double)this.distance * 1.5;
-                    if (flag5)
+                    if (playerDistance > this.distance * 1.5)
                     {
-                        vector = Vector3.MoveTowards(vector, new Vector3(position.x, position.y + this.yOffset, position.z), this.speed * 3f * Time.deltaTime);
+                        cameraPosition = Vector3.MoveTowards(cameraPosition, new Vector3(playerPosition.x, playerPosition.y + this.yOffset, playerPosition.z), this.speed * 3f * Time.deltaTime);
                     }
                     else
                     {
-                        bool flag6 = (double)num < (double)this.distance * 1.5 && num > this.distance;
-                        if (flag6)
+                        if (playerDistance < this.distance * 1.5 && playerDistance > this.distance)
                         {
-                            vector = Vector3.MoveTowards(vector, new Vector3(position.x, position.y + this.yOffset, position.z), this.speed * Time.deltaTime);
+                            cameraPosition = Vector3.MoveTowards(cameraPosition, new Vector3(playerPosition.x, playerPosition.y + this.yOffset, playerPosition.z), this.speed * Time.deltaTime);
                         }
                     }
                 }
                 // Beyond 3× distance it jumps straight to the behind point; with distance 4, that
                 // is beyond 12.
-                bool flag7 = num > this.distance * 3f;
-                if (flag7)
+                if (playerDistance > this.distance * 3f)
                 {
-                    vector = vector2;
+                    cameraPosition = behindPoint;
                 }
             }
         }
-        base.transform.position = vector;
-        this.currentDistance = num;
-        bool flag8 = !this.z;
-        if (flag8)
+        base.transform.position = cameraPosition;
+        this.currentDistance = playerDistance;
+        if (!this.z)
         {
             // Orbiting around the player happens only within 1.25× distance. Afterwards the radius
             // is forced back to exactly distance, and the early return skips clearing rotatingCam.
-            bool flag9 = this.gm.characterActions.MoveX2 || this.gm.characterActions.MoveY2;
-            if (flag9)
+            if (this.gm.characterActions.MoveX2 || this.gm.characterActions.MoveY2)
             {
-                bool flag10 = num <= this.distance * 1.25f;
-                if (flag10)
+                if (playerDistance <= this.distance * 1.25f)
                 {
-                    base.transform.RotateAround(position, Vector3.up, (float)this.gm.characterActions.MoveX2 * this.lookSpeed * 100f * Time.fixedDeltaTime);
-                    base.transform.RotateAround(position, base.transform.right, -(float)this.gm.characterActions.MoveY2 * this.lookSpeed * 100f * Time.fixedDeltaTime);
+                    base.transform.RotateAround(playerPosition, Vector3.up, this.gm.characterActions.MoveX2 * this.lookSpeed * 100f * Time.fixedDeltaTime);
+                    base.transform.RotateAround(playerPosition, base.transform.right, -this.gm.characterActions.MoveY2 * this.lookSpeed * 100f * Time.fixedDeltaTime);
                 }
                 this.rotatingCam = true;
-                Vector3 vector3 = base.transform.position - position;
-                this.rb.MovePosition(position + vector3.normalized * this.distance);
+                Vector3 orbitOffset = base.transform.position - playerPosition;
+                this.rb.MovePosition(playerPosition + orbitOffset.normalized * this.distance);
                 return;
             }
         }
         // The orbit flag clears only when both look axes are released, which re-enables following
         // and the AimCamera snap.
-        bool flag11 = !this.gm.characterActions.MoveX2 && !this.gm.characterActions.MoveY2;
-        if (flag11)
+        if (!this.gm.characterActions.MoveX2 && !this.gm.characterActions.MoveY2)
         {
             this.rotatingCam = false;
         }

@@ -17,13 +17,13 @@ public class RagdollScript : MonoBehaviour
 	{
 		// Listening only while enabled means every active ragdoll, player or NPC, is destroyed
 		// when "Respawn" fires; OnDisable removes the same handler.
-		EventManager.StartListening("Respawn", new UnityAction(this.DestroyRagdoll));
+		EventManager.StartListening("Respawn", this.DestroyRagdoll);
 	}
 
 	// Token: 0x06000373 RID: 883 RVA: 0x000125F3 File Offset: 0x000107F3
 	private void OnDisable()
 	{
-		EventManager.StopListening("Respawn", new UnityAction(this.DestroyRagdoll));
+		EventManager.StopListening("Respawn", this.DestroyRagdoll);
 	}
 
 	// Token: 0x06000374 RID: 884 RVA: 0x0001260F File Offset: 0x0001080F
@@ -45,10 +45,10 @@ public class RagdollScript : MonoBehaviour
 		{
 			// Player ragdolls copy the current character's mesh and material so the body matches
 			// the chosen style; this needs a SkinnedMeshRenderer on this object or a child.
-			SkinnedMeshRenderer componentInChildren = base.GetComponentInChildren<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer bodyRenderer = base.GetComponentInChildren<SkinnedMeshRenderer>();
 			PlayerStyleData currentCharacter = this.gm.playerManager.currentCharacter;
-			componentInChildren.sharedMesh = currentCharacter.PlayerModel;
-			componentInChildren.material = currentCharacter.PlayerMaterial;
+			bodyRenderer.sharedMesh = currentCharacter.PlayerModel;
+			bodyRenderer.material = currentCharacter.PlayerMaterial;
 		}
 	}
 
@@ -65,7 +65,6 @@ public class RagdollScript : MonoBehaviour
 		yield return new WaitForSeconds(time);
 		UnityEngine.Object.Destroy(base.gameObject);
 		yield return null;
-		yield break;
 	}
 
 	// Token: 0x04000349 RID: 841

@@ -34,8 +34,7 @@ public class RandomVector3 : MonoBehaviour
 	{
 		// One value is shared by all three axes, so the offset always lies on the (1,1,1)
 		// diagonal. Variance 2 can give (1.5, 1.5, 1.5), but never mixed signs.
-		float num = UnityEngine.Random.Range(-variance, variance);
-		Vector3 b = new Vector3(num, num, num);
-		return inputVec + b;
+		float offset = UnityEngine.Random.Range(-variance, variance);
+		return inputVec + new Vector3(offset, offset, offset);
 	}
 }

@@ -35,12 +35,7 @@ public class RingManager : MonoBehaviour
 		if (this.displayText)
 		{
 			// Shown as "collected/total", e.g. "3/10".
-			this.displayText.text = string.Concat(new object[]
-			{
-				this.collectedRings,
-				"/",
-				this.ringCount
-			});
+			this.displayText.text = this.collectedRings + "/" + this.ringCount;
 		}
 	}
 
@@ -50,12 +45,7 @@ public class RingManager : MonoBehaviour
 		this.collectedRings++;
 		if (this.displayText)
 		{
-			this.displayText.text = string.Concat(new object[]
-			{
-				this.collectedRings,
-				"/",
-				this.ringCount
-			});
+			this.displayText.text = this.collectedRings + "/" + this.ringCount;
 		}
 		// Equality rather than >= means the finish event fires once, on reaching the total, and
 		// not for later collections.

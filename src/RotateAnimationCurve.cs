@@ -30,8 +30,7 @@ public class RotateAnimationCurve : MonoBehaviour
 	{
 		// The curve value is scaled per axis. For example, a value of 0.5 with axisIntensity (0,
 		// 90, 0) gives a 45° local Y rotation. It is set absolutely each frame, not accumulated.
-		float num = this.curve.Evaluate(Time.time * this.speedMult);
-		Vector3 localEulerAngles = new Vector3(num * this.axisIntensity.x, num * this.axisIntensity.y, num * this.axisIntensity.z);
-		base.transform.localEulerAngles = localEulerAngles;
+		float curveValue = this.curve.Evaluate(Time.time * this.speedMult);
+		base.transform.localEulerAngles = new Vector3(curveValue * this.axisIntensity.x, curveValue * this.axisIntensity.y, curveValue * this.axisIntensity.z);
 	}
 }

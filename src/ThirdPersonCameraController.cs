@@ -16,30 +16,25 @@ public class ThirdPersonCameraController : MonoBehaviour
     private void Update()
     {
         // While canInput is false all motion stops, though LateUpdate collision still runs.
-        bool canInput = this.gm.canInput;
-        if (canInput)
+        if (this.gm.canInput)
         {
             // Measured before FollowPlayer moves the pivot this frame; FollowPlayer relies on this
             // value.
             this.currentDistance = Vector3.Distance(base.transform.position, this.player.position);
-            bool wasPressed = this.gm.characterActions.AimCamera.WasPressed;
-            if (wasPressed)
+            if (this.gm.characterActions.AimCamera.WasPressed)
             {
                 // Recentre starts only if no tween is already running on this transform, the
                 // player is alive and movement is enabled. Repeated presses mid-recentre are
                 // ignored.
-                bool flag = !DOTween.IsTweening(base.transform, false) && !this.gm.playerManager._isDead;
-                if (flag)
+                if (!DOTween.IsTweening(base.transform, false) && !this.gm.playerManager._isDead)
                 {
-                    bool isMovementEnabled = this.gm.playerManager._isMovementEnabled;
-                    if (isMovementEnabled)
+                    if (this.gm.playerManager._isMovementEnabled)
                     {
                         this.RecenterCamera();
                     }
                 }
             }
-            bool flag2 = DOTween.IsTweening(base.transform, false);
-            if (flag2)
+            if (DOTween.IsTweening(base.transform, false))
             {
                 // While a recentre tween runs, it owns the rotation. Yaw is read back and pitch
                 // reset to 0, so manual rotation resumes from the tweened heading without a jump.
@@ -68,8 +63,7 @@ public class ThirdPersonCameraController : MonoBehaviour
         // The pivot follows only beyond maxCamDistance, and the pull grows with the overshoot.
         // With followSpeed 2, 1.5 over and a 0.02 s frame, it closes 0.06 of the gap per frame;
         // factors above 1 clamp, so it lands on the player.
-        bool flag = this.currentDistance > this.maxCamDistance;
-        if (flag)
+        if (this.currentDistance > this.maxCamDistance)
         {
             base.transform.position = Vector3.Lerp(base.transform.position, this.player.position, this.followSpeed * (this.currentDistance - this.maxCamDistance) * Time.deltaTime);
         }
@@ -78,15 +72,13 @@ public class ThirdPersonCameraController : MonoBehaviour
     // Token: 0x0600019A RID: 410 RVA: 0x0000AC10 File Offset: 0x00008E10
     private void RotateCamera()
     {
-        bool flag = this.gm.characterActions.MoveX2 || this.gm.characterActions.MoveY2 || this.gm.characterActions.MouseX || this.gm.characterActions.MouseY;
-        if (flag)
+        if (this.gm.characterActions.MoveX2 || this.gm.characterActions.MoveY2 || this.gm.characterActions.MouseX || this.gm.characterActions.MouseY)
         {
             // Mouse delta is scaled by camRotSpeed only. Stick input also gets 100 ×
             // deltaTime and lookSensitivity.
             this.currentAngles.x = this.currentAngles.x + this.gm.characterActions.MouseX * this.camRotSpeed + this.gm.characterActions.MoveX2 * this.camRotSpeed * 100f * Time.deltaTime * this.gm.lookSensitivity;
             // invertY false adds vertical input to pitch; true subtracts it.
-            bool flag2 = !this.gm.invertY;
-            if (flag2)
+            if (!this.gm.invertY)
             {
                 this.currentAngles.y = this.currentAngles.y + this.gm.characterActions.MouseY * this.camRotSpeed + this.gm.characterActions.MoveY2 * this.camRotSpeed * 100f * Time.deltaTime * this.gm.lookSensitivity;
             }
@@ -98,24 +90,23 @@ public class ThirdPersonCameraController : MonoBehaviour
         }
         else
         {
-            float num;
+            float autoRotate;
             // With no look input, yaw drifts toward the side of the screen the player is on: left
             // gives a negative value, right a positive one.
-            bool flag3 = Mathf.Sign(Camera.main.WorldToScreenPoint(this.player.position).x - (float)Screen.width * 0.5f) < 0f;
-            if (flag3)
+            if (Mathf.Sign(Camera.main.WorldToScreenPoint(this.player.position).x - Screen.width * 0.5f) < 0f)
             {
                 // 0 at screen centre, 1 at the edge, then remapped so nothing below
                 // minAutoRotDistance counts. With 0.2 and the player 0.6 of the way to the left
                 // edge: -0.5, which is -1° per frame at speed 1 and a 0.02 s frame.
-                num = Mathf.InverseLerp((float)Screen.width * 0.5f, 0f, Camera.main.WorldToScreenPoint(this.player.position).x);
-                num = -Mathf.InverseLerp(this.minAutoRotDistance, 1f, num);
+                autoRotate = Mathf.InverseLerp(Screen.width * 0.5f, 0f, Camera.main.WorldToScreenPoint(this.player.position).x);
+                autoRotate = -Mathf.InverseLerp(this.minAutoRotDistance, 1f, autoRotate);
             }
             else
             {
-                num = Mathf.InverseLerp((float)Screen.width * 0.5f, (float)Screen.width, Camera.main.WorldToScreenPoint(this.player.position).x);
-                num = Mathf.InverseLerp(this.minAutoRotDistance, 1f, num);
+                autoRotate = Mathf.InverseLerp(Screen.width * 0.5f, Screen.width, Camera.main.WorldToScreenPoint(this.player.position).x);
+                autoRotate = Mathf.InverseLerp(this.minAutoRotDistance, 1f, autoRotate);
             }
-            this.currentAngles.x = this.currentAngles.x + num * this.autoRotateSpeed * 100f * Time.deltaTime;
+            this.currentAngles.x = this.currentAngles.x + autoRotate * this.autoRotateSpeed * 100f * Time.deltaTime;
             this.rotatingCam = false;
         }
         // currentAngles.x is yaw and .y is pitch, hence the swap below. Only pitch is clamped,
@@ -133,13 +124,12 @@ public class ThirdPersonCameraController : MonoBehaviour
         // way. Both are limited to the player-to-camTarget distance.
         this.outwardCamRay = new Ray(base.transform.position, this.camTarget.position - base.transform.position);
         this.inwardCamRay = new Ray(this.camTarget.position, base.transform.position - this.camTarget.position);
-        float num = Vector3.Distance(this.player.position, this.camTarget.position);
+        float rayLength = Vector3.Distance(this.player.position, this.camTarget.position);
         RaycastHit raycastHit;
-        bool flag = Physics.Raycast(this.outwardCamRay, out raycastHit, num, this.camCollisionLayers, QueryTriggerInteraction.UseGlobal);
+        bool outwardHit = Physics.Raycast(this.outwardCamRay, out raycastHit, rayLength, this.camCollisionLayers, QueryTriggerInteraction.UseGlobal);
         // The camera is pulled in only when the outward ray hits and the inward ray does not; if
         // both hit, it stays at camTarget.
-        bool flag2 = flag && !Physics.Raycast(this.inwardCamRay, num, this.camCollisionLayers, QueryTriggerInteraction.UseGlobal);
-        if (flag2)
+        if (outwardHit && !Physics.Raycast(this.inwardCamRay, rayLength, this.camCollisionLayers, QueryTriggerInteraction.UseGlobal))
         {
             // Placed at the hit point, then moved collisionOffset along its own forward.
             this.cam.position = raycastHit.point + this.cam.forward * this.collisionOffset;

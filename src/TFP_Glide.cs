@@ -112,7 +112,6 @@ public class TFP_Glide : TFPExtension
 
     void OnDisable()
     {
-        EventManager.StopListening("Respawn", ResetActors);
     }
 
     public override void ExPreUpdate(ref TFPData data, TFPInfo info)

@@ -30,6 +30,8 @@ public class DeathTests : Scene
         Assert.Equal(before + 1, L.achievements.triesTotal);
         Assert.Equal(before + 1, ES3.Load("triesTotal", 0));
         Assert.Single(Played("Death"));
+        L.glide.externalActors = 1;                             // a vent's push, counted before the death
+        L.glide.targetExternalForce = Vector3.up * 5;
 
         Press(KeyCode.Space);                                   // too early: the timer runs on real time
         Assert.True(pm._isDead);
@@ -42,6 +44,8 @@ public class DeathTests : Scene
         Assert.Equal(2, gm.tries);
         Assert.Equal("IncrementTry", L.tryAnimator.currentState);
         Assert.Equal(0, L.ragdollCam.Priority);
+        Assert.Equal(0, L.glide.externalActors);                // "Respawn" clears the glide's pushes
+        Assert.Equal(Vector3.zero, L.glide.targetExternalForce);
 
         var tryText = new GameObject("Try Text").AddComponent<TMPro.TextMeshProUGUI>();
         var tryScript = new GameObject("Try").AddComponent<TryScript>();
